@@ -3,41 +3,21 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 
-using Lorvomex.PL.Common.eArchive.API;
 
-using Lorvomex.Common.Application;
-using Lorvomex.Common.Application.UserInterface;
-using Lorvomex.Common.Clasifications;
 using Lorvomex.Common.Defs;
-using Lorvomex.Common.Subjects.Organizations;
 using Lorvomex.Common.Subjects.Persons;
 
-using PrilaDex.Defs;
-using PrilaDex;
-using PrilaDex.Definitions;
 using PrilaDex.Documents.Services;
 using PrilaDex.DocumentsSystem;
-using PrilaDex.DocumentsSystem.BO;
-using PrilaDex.DocumentsSystem.Definitions;
 using PrilaDex.DocumentsSystem.Services;
-using PrilaDex.DocumentsSystem.Services.WebEntry;
 using PrilaDex.DocumentsSystem.UI;
-using PrilaDex.DocumentsSystem.UI.Forms;
 using PrilaDex.DocumentsSystem.UI.Tools;
 using PrilaDex.ElectronicTaxDeclarations;
 using PrilaDex.ElectronicTaxDeclarations.Service;
-using PrilaDex.ElectronicTaxDeclarations.UI;
 using PrilaDex.ElectronicTaxDeclarations.UI.Forms;
-using PrilaDex.ElectronicTaxDeclarations.UI.Helpers;
-using PrilaDex.OnDemand;
-using PrilaDex.Security;
-using PrilaDex.Security.Certificates.BO;
-using PrilaDex.Security.Certificates.Services;
-using PrilaDex.Security.Facade.CertificateStores;
 using PrilaDex.Security.Signatures;
-using PrilaDex.Tools;
 using PrilaDex.UI;
-using PrilaDex.UI.Forms;
+using DocumentsHierarchy = PrilaDex.DocumentsSystem.DocumentsHierarchy;
 
 namespace PrilaDex.Forte.DocumentsSystem.Plugin
 {

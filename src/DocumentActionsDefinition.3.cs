@@ -10,27 +10,12 @@ using PrilaDex.Documents;
 using PrilaDex.Documents.Services;
 using PrilaDex.ElectronicTaxDeclarations;
 using PrilaDex.ElectronicTaxDeclarations.Service;
-using PrilaDex.JPK.ApplicationLayer;
-using PrilaDex.JPK.ApplicationLayer.Converter;
-using PrilaDex.JPK.ApplicationLayer.Converter.FA;
-using PrilaDex.JPK.Interfaces.BusinessObjects;
-using PrilaDex.JPK.Interfaces.BusinessObjects.FA;
-using PrilaDex.Security;
-using PrilaDex.Security.Certificates;
 using PrilaDex.Security.CertificateStores;
 using PrilaDex.Security.Signatures;
-using PrilaDex.Security.XmlSecurity;
-using PrilaDex.UI;
-using PrilaDex.Versions.Forte;
 using Lorvomex.Common.DAL;
 using Lorvomex.Common.Defs;
-using Lorvomex.Common.Subjects;
-using Lorvomex.Common.Users;
-using Lorvomex.PL.Common.eArchive.API;
-using Lorvomex.Common.Clasifications;
 
 using PermissionData = PrilaDex.DocumentsSystem.PermissionData;
-using FileData = Lorvomex.PL.Common.eArchive.API.FileData;
 using DocumentOperationTypes = PrilaDex.DocumentsSystem.DocumentsHierarchy.OperationTypes;
 using PrilaDex.Tools;
 

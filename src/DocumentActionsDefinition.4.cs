@@ -6,31 +6,17 @@ using System.Linq.Expressions;
 using System.Windows.Forms;
 
 using PrilaDex.DocumentsSystem;
-using PrilaDex.DocumentsSystem.BO;
-using PrilaDex.DocumentsSystem.Definitions;
 using PrilaDex.DocumentsSystem.Services;
 using PrilaDex.DocumentsSystem.UI;
 using PrilaDex.DocumentsSystem.UI.Wizards;
-using PrilaDex.ElectronicTaxDeclarations;
 using PrilaDex.ElectronicTaxDeclarations.Service;
 using PrilaDex.JPK.ApplicationLayer.Domain;
 using PrilaDex.JPK_SF.Interfaces;
-using PrilaDex.Security.Signatures;
-using PrilaDex.Tools;
-using Symfonia.Common.DAL;
-using Symfonia.Common.Defs;
-using PrilaDex.Defs;
+using Lorvomex.Common.DAL;
+using Lorvomex.Common.Defs;
 using PrilaDex.Documents;
 
-using PrilaDex.Forte.DocumentsSystem.UI;
-using Symfonia.Common.Subjects.Services;
-using PrilaDex.Forte.DocumentsSystem.Plugin.Services;
-using PrilaDex.Forte.DocumentsSystem.Plugin.Dialogi;
-using PrilaDex.UI;
-using PU = PrilaDex.DocumentsSystem.ParametersUsers;
-using PrilaDex.DocumentsSystem.Cache;
-using Symfonia.Common.StructTree;
-using PrilaDex.Versions;
+using DocumentsHierarchy = PrilaDex.DocumentsSystem.DocumentsHierarchy;
 
 namespace PrilaDex.Forte.DocumentsSystem.Plugin
 {

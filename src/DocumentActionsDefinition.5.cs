@@ -7,23 +7,14 @@ using System.Configuration;
 using Lorvomex.Common.Defs;
 using PrilaDex.Documents;
 using PrilaDex.Documents.Services;
-using PrilaDex.DocumentsSystem;
-using PrilaDex.DocumentsSystem.UI;
-using PrilaDex.DocumentsSystem.Services;
 using PrilaDex.DocumentsSystem.Services.Facades;
 using PrilaDex.Security;
 using PrilaDex.Security.CertificateStores;
-using PrilaDex.Security.CertificateSelector;
-using PrilaDex.Security.Definitions;
 using PrilaDex.JPK.ApplicationLayer.Upload;
 using PrilaDex.JPK.ApplicationLayer.Domain;
-using PrilaDex.JPK_SF.Interfaces;
-using PrilaDex.JPK.ApplicationLayer.Validation;
-using Lorvomex.Common.Subjects;
-using PrilaDex.DocumentsSystem.UI.Dictionaries;
 using Lorvomex.PL.Common.eArchive.API.Interfaces;
 using Microsoft.Extensions.Logging;
-using PrilaDex.Common.Business.HttpClientFacade;
+using DocumentsHierarchy = PrilaDex.DocumentsSystem.DocumentsHierarchy;
 
 namespace PrilaDex.Forte.DocumentsSystem.Plugin
 {

@@ -16,10 +16,7 @@ using PrilaDex.DocumentsSystem.UI.Tools;
 using PrilaDex.ElectronicTaxDeclarations;
 using PrilaDex.JPK.ApplicationLayer.Domain;
 using PrilaDex.Documents.DataSetDocuments;
-using PrilaDex.UI;
-using PrilaDex.Tools;
-using PrilaDex.Security;
-using PrilaDex.OnDemand;
+using DocumentsHierarchy = PrilaDex.DocumentsSystem.DocumentsHierarchy;
 
 namespace PrilaDex.Forte.DocumentsSystem.Plugin
 {

@@ -4,22 +4,13 @@ using System.Linq;
 
 using PrilaDex.DocumentsSystem;
 using PrilaDex.DocumentsSystem.Services;
-using PrilaDex.DocumentsSystem.Services.Facades;
-using PrilaDex.JPK.ApplicationLayer;
-using PrilaDex.Security;
-using PrilaDex.Security.Definitions;
-using Symfonia.Common.Defs;
-using Symfonia.Common.Subjects.Persons;
+using Lorvomex.Common.Defs;
+using Lorvomex.Common.Subjects.Persons;
 using PrilaDex.Documents;
 using PrilaDex.Documents.Services;
-using PrilaDex.OnDemand;
-using PrilaDex.ElectronicTaxDeclarations.Service;
 using PrilaDex.Tools;
 using PrilaDex.DocumentsSystem.UI;
-using PrilaDex.Definitions;
-using PrilaDex.TaxDeclarations;
-using Symfonia.Common.Defs.Configuration;
-using Symfonia.Common.DAL.Filters;
+using DocumentsHierarchy = PrilaDex.DocumentsSystem.DocumentsHierarchy;
 
 namespace PrilaDex.Forte.DocumentsSystem.Plugin
 {

@@ -2,15 +2,10 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin {
   using System;
   using System.Collections.Generic;
   using System.Windows.Forms;
-  using Defs;
-  using JpkReports.Documents.Definitions;
   using PrilaDex.DocumentsSystem;
   using PrilaDex.DocumentsSystem.Services.Plugins;
   using PrilaDex.Plugins;
-  using Lorvomex.Common;
   using Lorvomex.Common.Defs;
-  using Lorvomex.Common.InfoClasses;
-  using Utils;
 
   public class EtdDocumentsSystemPlugin :
     DocumentSystemPlugin

@@ -5,7 +5,6 @@ using System.Linq;
 using PrilaDex.DocumentsSystem.DocumentsHierarchy;
 using PrilaDex.Documents;
 using Lorvomex.Common.Defs;
-using PrilaDex.Resources;
 
 namespace PrilaDex.Forte.DocumentsSystem.Plugin
 {

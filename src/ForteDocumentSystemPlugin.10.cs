@@ -3,12 +3,8 @@ using System.Collections.Generic;
 using System.Xml;
 using Lorvomex.Common.Defs;
 using PrilaDex.Documents;
-using PrilaDex.Documents.Output;
 using System.Security;
 using PrilaDex.JPK;
-using PrilaDex.DocumentsSystem.Resources;
-using PrilaDex.DocumentsSystem.ForteLib;
-using PrilaDex.Defs;
 using PrilaDex.DocumentsSystem.DocumentsHierarchy;
 using PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries;
 using PrilaDex.DocumentsSystem.DocumentsHierarchy.Classifications;
@@ -16,7 +12,6 @@ using System.Linq;
 using System.IO;
 using System.Security.Cryptography.X509Certificates;
 using PrilaDex.Security.Signatures;
-using PrilaDex.Security.Signatures.Services;
 using PrilaDex.Tools;
 using PrilaDex.ElectronicTaxDeclarations.Service;
 using PrilaDex.DocumentsSystem.Services.Plugins;
@@ -24,20 +19,15 @@ using static PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries.Actions.El
 using static PrilaDex.DocumentsSystem.DocumentsHierarchy.Types.Jpk;
 using static PrilaDex.DocumentsSystem.DocumentsHierarchy.Types.Foreign;
 using static PrilaDex.DocumentsSystem.DocumentsHierarchy.Types.Own;
-using static PrilaDex.DocumentsSystem.DocumentsHierarchy.Dimensions.Elements;
-using PrilaDex.DocumentsSystem.AppLib;
-using PrilaDex.DocumentsSystem.BusinessLogicInterfaces.Models;
-using PrilaDex.DocumentsSystem.BusinessLogicInterfaces;
-using PrilaDex.DocumentsSystem.Services.EDeclarations;
 using PrilaDex.ElectronicTaxDeclarations;
-using PrilaDex.Common.Business.EDeclaration;
 using PrilaDex.Common.Business;
-using PrilaDex.DocumentsSystem.Services.Models;
-using PrilaDex.DocumentsSystem.Exceptions;
-using PrilaDex.JPK_SF.Models;
+using DocumentsHierarchy = PrilaDex.DocumentsSystem.DocumentsHierarchy;
+using PredefinedResources = PrilaDex.Documents.PredefinedResources;
 
 namespace PrilaDex.Forte.DocumentsSystem.Plugin
 {
+    using Services = PrilaDex.Documents.Services;
+
     public partial class ForteDocumentSystemPlugin : DocumentSystemPlugin
     {
         #region Aktualizacja schematu 2014

@@ -1,10 +1,9 @@
 using System;
 using System.Xml.Schema;
-using PrilaDex.DocumentsSystem.BO;
 using PrilaDex.DocumentsSystem.Services.Plugins;
-using Symfonia.Common.Defs;
+using Lorvomex.Common.Defs;
 using PrilaDex.DocumentsSystem.DocumentsHierarchy;
-using Symfonia.Common.StructTree.Struct;
+using Lorvomex.Common.StructTree.Struct;
 using System.Collections.Generic;
 using DocumentsHierarchy = PrilaDex.DocumentsSystem.DocumentsHierarchy;
 namespace PrilaDex.Forte.DocumentsSystem.Plugin

@@ -8,18 +8,14 @@ using Lorvomex.Common.StructTree.Struct;
 using Lorvomex.Common.Subjects;
 using PrilaDex.Common.Business.HttpClientFacade;
 using PrilaDex.Documents.Services;
-using PrilaDex.DocumentsRepository.BO;
 using PrilaDex.DocumentsSystem;
 using PrilaDex.DocumentsSystem.DocumentsHierarchy.Classifications;
-using Dimensions = PrilaDex.DocumentsSystem.DocumentsHierarchy.Dimensions;
-using PrilaDex.DocumentsSystem.DocumentsHierarchy.Elements;
+using DocumentsHierarchy = PrilaDex.DocumentsSystem.DocumentsHierarchy;
 using PrilaDex.DocumentsSystem.Forte.DocumentsSystem.Plugin.JPK;
-using PrilaDex.DocumentsSystem.Forte.DocumentsSystem.Plugin.JPKvat7;
 using PrilaDex.DocumentsSystem.Services;
 using PrilaDex.DocumentsSystem.Services.Plugins;
 using PrilaDex.MailSettings.UI;
 using PrilaDex.Security.Signatures;
-using PrilaDex.Security.Stores;
 using PrilaDex.Sign.UI.Controls;
 using PrilaDex.Tools;
 using PrilaDex.UI;
@@ -27,6 +23,9 @@ using PrilaDex.Versions.Forte;
 
 namespace PrilaDex.Forte.DocumentsSystem.Plugin
 {
+	using JpkReports = PrilaDex.DocumentsSystem.DocumentsHierarchy.Classifications.JpkReports;
+	using TaxDeclarations = PrilaDex.DocumentsSystem.DocumentsHierarchy.Classifications.TaxDeclarations;
+
 	public partial class ForteDocumentSystemPlugin : DocumentSystemPlugin
 	{
 		#region PRIVATE
@@ -380,43 +379,43 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
 				                                            JpkReports.Definition.Description,
 				                                            new Guid[]  
 					                                            {   
-						                                            Dimensions.Module.Guid,
-						                                            Dimensions.FormCode.Guid,
-						                                            Dimensions.FormVariant.Guid,
-						                                            Dimensions.SubmittingPurpose.Guid,
-						                                            Dimensions.CreatedDate.Guid,
-						                                            Dimensions.FromDate.Guid,
-						                                            Dimensions.ToDate.Guid,
-						                                            Dimensions.IsSent.Guid,
-						                                            Dimensions.IsConfirmed.Guid,
-						                                            Dimensions.IsRejected.Guid,
-						                                            Dimensions.RejectReason.Guid,
-						                                            Dimensions.ConfirmationDate.Guid,
-						                                            Dimensions.SentBy.Guid,
-						                                            Dimensions.SentDate.Guid,
-						                                            Dimensions.InternalState.Guid,
-						                                            Dimensions.ErrorCode.Guid,
-						                                            Dimensions.ErrorDescription.Guid,
-						                                            Dimensions.IsSendingCommissioned.Guid,
-						                                            Dimensions.Hyperlink.Guid,
-						                                            Dimensions.ControlType.Guid,
-						                                            Dimensions.ReferenceNumber.Guid,
-						                                            Dimensions.NIP.Guid,
-						                                            Dimensions.SubjectName.Guid,
-						                                            Dimensions.MFGateType.Guid,
-						                                            Dimensions.IsUnsend.Guid,
-						                                            Dimensions.IsSending.Guid,
-						                                            Dimensions.LastSentDate.Guid,
-						                                            Dimensions.Sequence.Guid,
-						                                            Dimensions.Authorization.Guid,
-						                                            Dimensions.IsGeneratingMetadata.Guid,
-						                                            Dimensions.MetadataHyperLink.Guid,
-						                                            Dimensions.SignedMetadataHyperLink.Guid,
-						                                            Dimensions.JPKSystemCode.Guid
-						                                            ,Dimensions.EDeclarationGuid.Guid,
-						                                            Dimensions.EDeclarationSentDate.Guid,
-						                                            Dimensions.EDeclarationState.Guid,
-						                                            Dimensions.EDeclarationModified.Guid
+						                                            DocumentsHierarchy.Dimensions.Module.Guid,
+						                                            DocumentsHierarchy.Dimensions.FormCode.Guid,
+						                                            DocumentsHierarchy.Dimensions.FormVariant.Guid,
+						                                            DocumentsHierarchy.Dimensions.SubmittingPurpose.Guid,
+						                                            DocumentsHierarchy.Dimensions.CreatedDate.Guid,
+						                                            DocumentsHierarchy.Dimensions.FromDate.Guid,
+						                                            DocumentsHierarchy.Dimensions.ToDate.Guid,
+						                                            DocumentsHierarchy.Dimensions.IsSent.Guid,
+						                                            DocumentsHierarchy.Dimensions.IsConfirmed.Guid,
+						                                            DocumentsHierarchy.Dimensions.IsRejected.Guid,
+						                                            DocumentsHierarchy.Dimensions.RejectReason.Guid,
+						                                            DocumentsHierarchy.Dimensions.ConfirmationDate.Guid,
+						                                            DocumentsHierarchy.Dimensions.SentBy.Guid,
+						                                            DocumentsHierarchy.Dimensions.SentDate.Guid,
+						                                            DocumentsHierarchy.Dimensions.InternalState.Guid,
+						                                            DocumentsHierarchy.Dimensions.ErrorCode.Guid,
+						                                            DocumentsHierarchy.Dimensions.ErrorDescription.Guid,
+						                                            DocumentsHierarchy.Dimensions.IsSendingCommissioned.Guid,
+						                                            DocumentsHierarchy.Dimensions.Hyperlink.Guid,
+						                                            DocumentsHierarchy.Dimensions.ControlType.Guid,
+						                                            DocumentsHierarchy.Dimensions.ReferenceNumber.Guid,
+						                                            DocumentsHierarchy.Dimensions.NIP.Guid,
+						                                            DocumentsHierarchy.Dimensions.SubjectName.Guid,
+						                                            DocumentsHierarchy.Dimensions.MFGateType.Guid,
+						                                            DocumentsHierarchy.Dimensions.IsUnsend.Guid,
+						                                            DocumentsHierarchy.Dimensions.IsSending.Guid,
+						                                            DocumentsHierarchy.Dimensions.LastSentDate.Guid,
+						                                            DocumentsHierarchy.Dimensions.Sequence.Guid,
+						                                            DocumentsHierarchy.Dimensions.Authorization.Guid,
+						                                            DocumentsHierarchy.Dimensions.IsGeneratingMetadata.Guid,
+						                                            DocumentsHierarchy.Dimensions.MetadataHyperLink.Guid,
+						                                            DocumentsHierarchy.Dimensions.SignedMetadataHyperLink.Guid,
+						                                            DocumentsHierarchy.Dimensions.JPKSystemCode.Guid
+						                                            ,DocumentsHierarchy.Dimensions.EDeclarationGuid.Guid,
+						                                            DocumentsHierarchy.Dimensions.EDeclarationSentDate.Guid,
+						                                            DocumentsHierarchy.Dimensions.EDeclarationState.Guid,
+						                                            DocumentsHierarchy.Dimensions.EDeclarationModified.Guid
 					                                            }
 					                                            )
 				              );
@@ -434,10 +433,10 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
 															JpkVat7Reports.Definition.Description,
 															new Guid[]
 																			{
-										Dimensions.DimJPKVAT7PreiodKind.Guid,
-										Dimensions.DimJPKVAT7ContainsDeclaration.Guid,
-										Dimensions.DimJPKVAT7ContainsEvidence.Guid,
-										Dimensions.IsNaturalPerson.Guid
+										DocumentsHierarchy.Dimensions.DimJPKVAT7PreiodKind.Guid,
+										DocumentsHierarchy.Dimensions.DimJPKVAT7ContainsDeclaration.Guid,
+										DocumentsHierarchy.Dimensions.DimJPKVAT7ContainsEvidence.Guid,
+										DocumentsHierarchy.Dimensions.IsNaturalPerson.Guid
 																			}
 																			)
 							  );
@@ -449,21 +448,21 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
 			{
 				return new List<InstallableDimension>
 					   {
-						   new InstallableDimension(Dimensions.Hyperlink.Guid,
-						                            Dimensions.Hyperlink.Symbol,
-						                            Dimensions.Hyperlink.Name,
+						   new InstallableDimension(DocumentsHierarchy.Dimensions.Hyperlink.Guid,
+						                            DocumentsHierarchy.Dimensions.Hyperlink.Symbol,
+						                            DocumentsHierarchy.Dimensions.Hyperlink.Name,
 						                            typeof (string)),
-						   new InstallableDimension(Dimensions.ControlType.Guid,
-						                            Dimensions.ControlType.Symbol,
-						                            Dimensions.ControlType.Name,
+						   new InstallableDimension(DocumentsHierarchy.Dimensions.ControlType.Guid,
+						                            DocumentsHierarchy.Dimensions.ControlType.Symbol,
+						                            DocumentsHierarchy.Dimensions.ControlType.Name,
 						                            typeof (short)),
-						   new InstallableDimension(Dimensions.NIP.Guid,
-						                            Dimensions.NIP.Symbol,
-						                            Dimensions.NIP.Name,
+						   new InstallableDimension(DocumentsHierarchy.Dimensions.NIP.Guid,
+						                            DocumentsHierarchy.Dimensions.NIP.Symbol,
+						                            DocumentsHierarchy.Dimensions.NIP.Name,
 						                            typeof (string)),
-						   new InstallableDimension(Dimensions.SubjectName.Guid,
-						                            Dimensions.SubjectName.Symbol,
-						                            Dimensions.SubjectName.Name,
+						   new InstallableDimension(DocumentsHierarchy.Dimensions.SubjectName.Guid,
+						                            DocumentsHierarchy.Dimensions.SubjectName.Symbol,
+						                            DocumentsHierarchy.Dimensions.SubjectName.Name,
 						                            typeof (string))
 					   };
 			}
@@ -471,21 +470,21 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
 			{
 				return new List<InstallableDimension>
 					   {
-						   new InstallableDimension(Dimensions.DimJPKVAT7PreiodKind.Guid,
-													Dimensions.DimJPKVAT7PreiodKind.Symbol,
-													Dimensions.DimJPKVAT7PreiodKind.Name,
+						   new InstallableDimension(DocumentsHierarchy.Dimensions.DimJPKVAT7PreiodKind.Guid,
+													DocumentsHierarchy.Dimensions.DimJPKVAT7PreiodKind.Symbol,
+													DocumentsHierarchy.Dimensions.DimJPKVAT7PreiodKind.Name,
 													typeof(int)),
-						   new InstallableDimension(Dimensions.DimJPKVAT7ContainsDeclaration.Guid,
-													Dimensions.DimJPKVAT7ContainsDeclaration.Symbol,
-													Dimensions.DimJPKVAT7ContainsDeclaration.Name,
+						   new InstallableDimension(DocumentsHierarchy.Dimensions.DimJPKVAT7ContainsDeclaration.Guid,
+													DocumentsHierarchy.Dimensions.DimJPKVAT7ContainsDeclaration.Symbol,
+													DocumentsHierarchy.Dimensions.DimJPKVAT7ContainsDeclaration.Name,
 													typeof(bool)),
-						   new InstallableDimension(Dimensions.DimJPKVAT7ContainsEvidence.Guid,
-													Dimensions.DimJPKVAT7ContainsEvidence.Symbol,
-													Dimensions.DimJPKVAT7ContainsEvidence.Name,
+						   new InstallableDimension(DocumentsHierarchy.Dimensions.DimJPKVAT7ContainsEvidence.Guid,
+													DocumentsHierarchy.Dimensions.DimJPKVAT7ContainsEvidence.Symbol,
+													DocumentsHierarchy.Dimensions.DimJPKVAT7ContainsEvidence.Name,
 													typeof(bool)),
-						new InstallableDimension(Dimensions.JPKSystemCode.Guid,
-													Dimensions.JPKSystemCode.Symbol,
-													Dimensions.JPKSystemCode.Name,
+						new InstallableDimension(DocumentsHierarchy.Dimensions.JPKSystemCode.Guid,
+													DocumentsHierarchy.Dimensions.JPKSystemCode.Symbol,
+													DocumentsHierarchy.Dimensions.JPKSystemCode.Name,
 													typeof(string))
 					   };
 			}
@@ -496,9 +495,9 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
 			{
 				return new List<InstallableDimension>()
 					   {
-						   new InstallableDimension(Dimensions.IsNaturalPerson.Guid,
-						                            Dimensions.IsNaturalPerson.Symbol,
-						                            Dimensions.IsNaturalPerson.Name,
+						   new InstallableDimension(DocumentsHierarchy.Dimensions.IsNaturalPerson.Guid,
+						                            DocumentsHierarchy.Dimensions.IsNaturalPerson.Symbol,
+						                            DocumentsHierarchy.Dimensions.IsNaturalPerson.Name,
 						                            typeof (bool))
 					   };
 			}
@@ -583,7 +582,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
 					// JPKSystemCode is in the 20204 dimension list but is not one of the VAT7
 					// definition's dimensions. It is stored here only to be attached to the JPK
 					// report definition further down.
-					if(dim.Id.GuidId == Dimensions.JPKSystemCode.Guid)
+					if(dim.Id.GuidId == DocumentsHierarchy.Dimensions.JPKSystemCode.Guid)
 					{
 						jpkSystemCodeDimension = dim;
 					}

@@ -1,11 +1,12 @@
 using PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries;
-using PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries.Actions;
-using PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries.Actions.Elements;
+using static PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries.Actions.Elements;
 using PrilaDex.DocumentsSystem.Services.Plugins;
 using System.Collections.Generic;
 
 namespace PrilaDex.Forte.DocumentsSystem.Plugin
 {
+    using Sign = PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries.Actions.Elements.Sign;
+
     public partial class ForteDocumentSystemPlugin : DocumentSystemPlugin
     {
         /// <summary>

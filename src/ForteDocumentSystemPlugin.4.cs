@@ -4,6 +4,7 @@ using PrilaDex.DocumentsSystem.Services.Plugins;
 using PrilaDex.Tools;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using DocumentsHierarchy = PrilaDex.DocumentsSystem.DocumentsHierarchy;
 
 namespace PrilaDex.Forte.DocumentsSystem.Plugin
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using PrilaDex.DocumentsSystem.DocumentsHierarchy;
-using PrilaDex.DocumentsSystem.Services.Archiving;
 using PrilaDex.DocumentsSystem.Services.Plugins;
 using DocumentDimensions = PrilaDex.DocumentsSystem.DocumentsHierarchy.Dimensions;
 using DocumentDictionaries = PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries;

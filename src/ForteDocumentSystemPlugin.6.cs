@@ -4,65 +4,18 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using docDefs::PrilaDex.DocumentsSystem.DocumentsHierarchy.Dimensions;
-using docDefs::PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries.Statuses.Elements;
+using static docDefs::PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries.Statuses.Elements;
 using DimensionElements = docDefs::PrilaDex.DocumentsSystem.DocumentsHierarchy.Dimensions;
 using StatusElements = docDefs::PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries.Statuses.Elements;
 using PrilaDex.DocumentsSystem.Services.Plugins;
-using PrilaDex.Forte;
 
 namespace PrilaDex.Forte.DocumentsSystem.Plugin
 {
     /// <summary>
     /// Wtyczka Forte dodająca wymiary i statusy dokumentów specyficzne dla polskiej wersji
     /// </summary>
-    public class ForteDocumentSystemPlugin : DocumentSystemPlugin
+    public partial class ForteDocumentSystemPlugin : DocumentSystemPlugin
     {
-        /// <summary>
-        /// Nazwa wtyczki
-        /// </summary>
-        public override string Name => $"{WersjaForte.NazwaWersji} ({WersjaForte.Wersja})";
-        
-        /// <summary>
-        /// Wymiary dostarczane przez wtyczkę
-        /// </summary>
-        public override IEnumerable<InstallableDimension> Dimensions
-        {
-            get
-            {
-                // Each release contributes its own list, and SelectMany joins them in the order
-                // listed here. A new release needs its own method and an entry in this list, or
-                // its dimensions are never returned. The lists are rebuilt on every read of the
-                // property.
-                return new List<IEnumerable<InstallableDimension>>
-                {
-                    GetNewDimensionsInForte20181A(),
-                    GetNewDimensionsInForte20192(),
-                    GetNewDimensionsInForte20211(),
-                    GetNewDimensionsInForte2024(),
-                    GetNewDimensionsInForte2025(),
-                    GetNewDimensionsInForte2026()
-                }.SelectMany(x => x);
-            }
-        }
-
-        /// <summary>
-        /// Słowniki dostarczane przez wtyczkę
-        /// </summary>
-        public override IEnumerable<InstallableDictionary> Dictionaries
-        {
-            get
-            {
-                // This compiles only because IEnumerable<T> is covariant and
-                // InstallableDocumentStatus converts to InstallableDictionary, so statuses can be
-                // returned as dictionaries without copying.
-                return new List<IEnumerable<InstallableDocumentStatus>>
-                {
-                    GetNewDocumentStatusesInForte20192(),
-                    GetNewDocumentStatusesInForte2021()
-                }.SelectMany(x => x);
-            }
-        }
-
         private IEnumerable<InstallableDocumentStatus> GetNewDocumentStatusesInForte20192()
         {
             // IsGeneratingMetadata exists both as a status and as a dimension, so the alias picks

@@ -5,15 +5,15 @@ using PrilaDex.Tools;
 using Symf = PrilaDex.Common.Business.HttpClientFacade;
 using PrilaDex.DocumentsSystem;
 using PrilaDex.DocumentsSystem.DocumentsHierarchy;
-using PrilaDex.DocumentsSystem.DocumentsHierarchy.Elements;
 using PrilaDex.DocumentsSystem.Services;
 using PrilaDex.DocumentsSystem.Services.Plugins;
-using Plugins = PrilaDex.DocumentsSystem.Services.Plugins;
 
 namespace PrilaDex.Forte.DocumentsSystem.Plugin
 {
+    using Plugins = PrilaDex.DocumentsSystem.Services.Plugins;
+
     /// <summary>
-    /// Plugin wtyczki "Dokumenty Symfonii" do Forte
+    /// Plugin wtyczki "Dokumenty Lorvomex" do Forte
     /// </summary>
     public partial class ForteDocumentSystemPlugin : DocumentSystemPlugin
     {

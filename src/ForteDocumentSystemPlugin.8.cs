@@ -10,18 +10,14 @@ using PrilaDex.DocumentsSystem.Services.Plugins;
 using PrilaDex.DocumentsSystem.DocumentsHierarchy;
 using PrilaDex.Tools;
 using PrilaDex.Versions.Forte;
-using Symfonia.Common.Defs;
-using Symfonia.Common.StructTree.Struct;
-using CID = Symfonia.Common.Defs.CIdentifier;
-using Symfonia.Common.StructTree.Type;
-using Symfonia.Common.StructTree.Type.SupportStructures;
+using Lorvomex.Common.Defs;
+using Lorvomex.Common.StructTree.Struct;
+using CID = Lorvomex.Common.Defs.CIdentifier;
 using FDocumentsRepositary = PrilaDex.Documents.Services.FDocuments;
 using PrilaDex.Documents.PredefinedResources.Dictionaries.DocumentsTypes;
 using PrilaDex.Documents;
 using PrilaDex.Documents.Services;
-using PrilaDex.Common.Business.Clasifications;
-using PrilaDex.Common.Business.Clasifications.Services;
-using Symfonia.Common.Users;
+using Lorvomex.Common.Users;
 
 namespace PrilaDex.Forte.DocumentsSystem.Plugin
 {
@@ -214,14 +210,12 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
           });
       foreach (var auth in byreferencesToNotAuthorize)
       {
-        // A JPK type gets two calls: this one with the JPK permission, then the call without a
-        // permission below, because it isn't a declaration. A tax declaration type gets only the
-        // e-declaration call.
+        // A JPK type gets one call with the JPK permission, a tax declaration type one with the
+        // e-declaration permission, and any other type one without a permission.
         if (auth.IsJpk)
           DocumentsSystemManager.AuthorizeDocumentType(auth.docType.UniqueId, ApplicationFuncionality.None,
                                PermissionData.RDF_Permission_JpkAccess);
-
-        if (auth.IsEdx)
+        else if (auth.IsEdx)
           DocumentsSystemManager.AuthorizeDocumentType(auth.docType.UniqueId, ApplicationFuncionality.None,
             PermissionData.RDF_Permission_EDeclarationAccess);
         else

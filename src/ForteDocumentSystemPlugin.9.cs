@@ -10,7 +10,7 @@ using PrilaDex.Documents.Services;
 using PrilaDex.DocumentsSystem;
 using PrilaDex.DocumentsSystem.DocumentsHierarchy.Classifications;
 using PrilaDex.DocumentsSystem.DocumentsHierarchy.Dimensions;
-using PrilaDex.DocumentsSystem.DocumentsHierarchy.Types.Own.Declarations;
+using static PrilaDex.DocumentsSystem.DocumentsHierarchy.Types.Own.Declarations;
 using PrilaDex.DocumentsSystem.Services;
 using PrilaDex.DocumentsSystem.Services.Plugins;
 using Lorvomex.Common.Defs;
@@ -24,6 +24,8 @@ using PredefinedResources = PrilaDex.Documents.PredefinedResources;
 
 namespace PrilaDex.Forte.DocumentsSystem.Plugin
 {
+    using TaxDeclarations = PrilaDex.DocumentsSystem.DocumentsHierarchy.Classifications.TaxDeclarations;
+
     /// <summary>
     ///     Plugin for ERP Forte 2012 
     /// </summary>
@@ -103,7 +105,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                                 Main.Definition.Description,
                                 "MSD",
                                 "MSD",
-                                Guid.Empty,
+                                System.Guid.Empty,
                                 dimensions
                             ))).Error)
                     {

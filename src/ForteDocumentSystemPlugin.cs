@@ -1,6 +1,3 @@
-using PrilaDex.DocumentsRepository.BO.Document;
-using PrilaDex.DocumentsRepository.Tools;
-using PrilaDex.DocumentsSystem.Definitions;
 using PrilaDex.DocumentsSystem.Services.Plugins;
 using PrilaDex.DocumentsSystem.UI;
 using PrilaDex.Tools;
@@ -26,8 +23,6 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
 		IEnumerable<InstallableDictionaryElement> dictionaryElements;
 		IEnumerable<InstallableOperationType> operationTypes;
 		IEnumerable<InstallableLoginPresentationType> loginPresentationTypes;
-
-		public override string Name => "Lorvomex Forte Documents System Plugin";
 
 
 		IEnumerable<IIdentifiableDocumentType> GetDocumentTypes()

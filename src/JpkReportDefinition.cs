@@ -1,10 +1,8 @@
 using PrilaDex.Documents;
 using PrilaDex.DocumentsSystem;
 using PrilaDex.DocumentsSystem.DocumentsHierarchy;
-using PrilaDex.DocumentsSystem.Services.DataSources;
 using PrilaDex.DocumentsSystem.Services.Plugins;
 using PrilaDex.DocumentsSystem.UI.Controls;
-using PrilaDex.ElectronicTaxDeclarations.Services;
 using PrilaDex.Resources;
 using System;
 using System.Collections.Generic;
@@ -12,6 +10,7 @@ using System.Drawing;
 using System.IO;
 using System.Xml;
 using System.Xml.Schema;
+using Dictionaries = PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries;
 
 namespace PrilaDex.Forte.DocumentsSystem.Plugin
 {

@@ -5,7 +5,7 @@ using System.Xml;
 using System.Xml.Schema;
 using PrilaDex.Documents;
 using PrilaDex.DocumentsSystem.DocumentsHierarchy;
-using PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries.Actions.Elements;
+using static PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries.Actions.Elements;
 using PrilaDex.DocumentsSystem.Services.Plugins;
 using PrilaDex.DocumentsSystem;
 using PrilaDex.DocumentsSystem.UI;

@@ -7,16 +7,12 @@ using System.Xml.Schema;
 using PrilaDex.Documents;
 using PrilaDex.DocumentsSystem.DocumentsHierarchy;
 using PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries;
-using PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries.Actions.Elements;
+using static PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries.Actions.Elements;
 using PrilaDex.DocumentsSystem.Services.Plugins;
 using PrilaDex.DocumentsSystem;
 using PrilaDex.DocumentsSystem.UI;
 using PrilaDex.DocumentsSystem.UI.Controls;
-using PrilaDex.DocumentsSystem.UI.Forms;
-using PrilaDex.DocumentsSystem.UI.Models;
-using PrilaDex.Reporting;
 using PrilaDex.Resources;
-using Defs=PrilaDex.DocumentsSystem.DocumentsHierarchy.Types.Own.OwnOrders;
 using ClassificationsDefs = PrilaDex.DocumentsSystem.DocumentsHierarchy.Classifications.OwnOrders;
 using AttachmentTypesDefs = PrilaDex.Documents.PredefinedResources.Dictionaries.AttachmentContentTypes.Elements;
 using SubjectRolesDefs = PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries.SubjectRoles.Elements;
@@ -24,12 +20,12 @@ using StatusesDefs = PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries.St
 using StatusTypesDefs = PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries.StatusTypes.Elements;
 using Lorvomex.Common.Defs;
 using System.Windows.Forms;
-using PrilaDex.DocumentsSystem.BO;
-using PrilaDex.Security.Definitions;
 using PrilaDex.Versions.Forte;
 
 namespace PrilaDex.Forte.DocumentsSystem.Plugin
 {
+    using Defs=PrilaDex.DocumentsSystem.DocumentsHierarchy.Types.Own.OwnOrders;
+
     /// <summary>
     /// Own purchase order type under the Own parent. Its attachments, parties, statuses and actions
     /// are fixed in the constructor.

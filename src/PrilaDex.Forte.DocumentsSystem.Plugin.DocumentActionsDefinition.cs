@@ -3,13 +3,10 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
 	using System;
 	using System.Collections.Generic;
 	using System.Text;
-	using System.Security;
-	using System.Security.Cryptography;
 	using System.Security.Cryptography.X509Certificates;
 	using System.IO;
 	using System.Linq;
 	using System.Diagnostics;
-	using System.Windows.Forms;
 	using System.Xml.Xsl;
 	using System.Xml;
 	using System.Net;
@@ -18,42 +15,20 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
 
 	using UI = Lorvomex.Common.Defs.UserInteraction;
 
-	using PrilaDex;
-	using PrilaDex.Defs;
 	using PrilaDex.Documents;
 	using PrilaDex.Documents.Services;
-	using PrilaDex.Documents.Definitions.Contracts;
-	using PrilaDex.UI;
-	using Document = PrilaDex.Documents.DBDocument;
-	using PrilaDex.AsynchronousActions;
 	using PrilaDex.Tools;
 
-	using DocumentsType = PrilaDex.DocumentsSystem.DocumentsType;
-	using DocumentsService = PrilaDex.DocumentsSystem.Services.DocumentsService;
 	using DocumentsActionManager = PrilaDex.DocumentsSystem.Services.DocumentsActionManager;
-	using PrilaDex.JPK.ApplicationLayer;
-	using PrilaDex.ElectronicTaxDeclarations.API.DTO;
-	using PrilaDex.ElectronicTaxDeclarations.API.Service;
-	using PrilaDex.Security;
-	using ErrorCodes = Lorvomex.Common.Defs.ErrorCodes;
 	using PrilaDex.DocumentsSystem;
 	using PrilaDex.DocumentsSystem.Services;
 	using PrilaDex.JPK.ApplicationLayer.Domain;
-	using PrilaDex.SesDocumentsRepository.Services.Rsa;
-	using PrilaDex.JPK_SF.Interfaces;
 	using PrilaDex.JPK_SF.Interfaces.DTO;
-	using PrilaDex.DocumentsRepository.Definitions;
-	using PrilaDex.DocumentsRepository.Services;
 	using PrilaDex.Resources;
-	using Lorvomex.Common.Application.CompositeObject;
-	using Lorvomex.Common.Data;
-	using Lorvomex.Common.DataAccessLayer;
-	using Lorvomex.Common.StructTree;
 	using Lorvomex.Common.Subjects.Company;
-	using Lorvomex.Common.Users;
 	using PrilaDex.JPK_SF.Interfaces.DTO.Mappers;
 	using System.Configuration;
-	using PrilaDex.Versions;
+	using DocumentsHierarchy = PrilaDex.DocumentsSystem.DocumentsHierarchy;
 
 	public static partial class DocumentActionsDefinition
 	{
@@ -97,7 +72,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
 		{
 			// Only the test gate asks for confirmation. Any other gate type proceeds without a
 			// prompt.
-			if (JpkSettings.GateType == GateType.TestGateType &&
+			if (JpkSettings.GateType == ElectronicTaxDeclarations.GateType.Test &&
 				UI.ShowMessage(null, "Kontynuować wysyłkę na bramkę testową?", "Wysyłka JPK",
 								PossibleInteractions.YesNo) != InteractionResult.Yes)
 			{

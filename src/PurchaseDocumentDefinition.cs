@@ -6,9 +6,10 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin {
   using System.Xml.Schema;
   using PrilaDex.Documents;
   using PrilaDex.DocumentsSystem;
-  using PrilaDex.DocumentsSystem.Defs;
   using PrilaDex.DocumentsSystem.Services.Plugins;
   using PrilaDex.Resources;
+  using DocumentsHierarchy = PrilaDex.DocumentsSystem.DocumentsHierarchy;
+  using PredefinedResources = PrilaDex.Documents.PredefinedResources;
 
   /// <summary>
   /// Registers purchase documents as a foreign document type. The filter schema and the supported

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using PrilaDex.Documents;
 using PrilaDex.DocumentsSystem.DocumentsHierarchy;
-using PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries.Actions.Elements;
+using static PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries.Actions.Elements;
 using PrilaDex.DocumentsSystem.Services.Plugins;
 using PrilaDex.DocumentsSystem;
 using PrilaDex.Resources;

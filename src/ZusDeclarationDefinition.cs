@@ -6,7 +6,6 @@ using PrilaDex.DocumentsSystem.Services.Plugins;
 using PrilaDex.DocumentsSystem.UI;
 using PrilaDex.DocumentsSystem.UI.Controls;
 using PrilaDex.Resources;
-using PrilaDex.Security.Definitions.Actions;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -14,7 +13,7 @@ using System.IO;
 using System.Xml;
 using System.Xml.Schema;
 using PrilaDex.Documents;
-using Symfonia.Common.Defs;
+using Lorvomex.Common.Defs;
 
 namespace PrilaDex.Forte.DocumentsSystem.Plugin
 {

@@ -64,14 +64,14 @@ static class Program
                 {
                     var type = Repository.DocumentTypes[d.DocumentTypeId];
                     Console.WriteLine("{0,4} {1,-12} {2}", d.Id.Id, type.Symbol, string.Join("; ", manager.Columns(type)
-                        .Where(c => d.DimensionValues.ContainsKey(c.Key.Id.GuidId)).Select(c => c.Value + "=" + d.DimensionValues[c.Key.Id.GuidId])));
+                        .Where(c => d.DimensionValues.ContainsKey(c.Key.Id.GuidId)).Select(c => c.Value + "=" + Text(d.DimensionValues[c.Key.Id.GuidId]))));
                 }
                 break;
             case "show":
                 var doc = Repository.Find(int.Parse(args[0])) ?? throw new KeyNotFoundException("Nie ma dokumentu nr " + args[0]);
                 Console.WriteLine("Dokument nr {0} ({1}): {2}", doc.Id.Id, Repository.DocumentTypes[doc.DocumentTypeId].Name, doc.Name);
                 foreach (var value in doc.DimensionValues)
-                    Console.WriteLine("  {0} = {1}", Repository.Dimensions.TryGetValue(value.Key, out var dim) ? dim.Name : value.Key.ToString(), value.Value);
+                    Console.WriteLine("  {0} = {1}", Repository.Dimensions.TryGetValue(value.Key, out var dim) ? dim.Name : value.Key.ToString(), Text(value.Value));
                 foreach (var a in doc.Attachments)
                     Console.WriteLine("  załącznik {0} ({1} B)", a.Name, a.Content?.Length ?? 0);
                 foreach (var h in doc.History)
@@ -105,6 +105,9 @@ static class Program
         }
         return true;
     }
+
+    /// <summary>A dimension value as the user reads it: a dictionary element by its name.</summary>
+    static string Text(object value) => value is Guid g ? Repository.ElementName(g) : Convert.ToString(value);
 
     static void ShowOr(this IResult result, Func<string> success)
     {

@@ -135,7 +135,17 @@ namespace Lorvomex.Host
                 if (Repository.PluginVersions.TryGetValue(plugin.Identifier, out var reached))
                     start = Math.Max(0, chain.ToList().FindIndex(v => v.Version.Equals(reached)));
                 else
+                {
+                    // A first load: the host's application-version steps run first, until one is final.
+                    foreach (var target in new[] { PrilaDex.Versions.Forte.ForteApplicationVersions.Forte2012_A, PrilaDex.Versions.Forte.ForteApplicationVersions.Forte2013 })
+                    {
+                        var step = plugin.UpgradeResources(target, out var final);
+                        result.Check(step);
+                        if (step.Error || final)
+                            break;
+                    }
                     Repository.PluginVersions[plugin.Identifier] = chain[0].Version;
+                }
                 for (int i = start + 1; i < chain.Count; i++)
                 {
                     var step = plugin.UpgradeResources(chain[i - 1], chain[i]);

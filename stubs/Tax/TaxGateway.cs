@@ -78,7 +78,7 @@ namespace PrilaDex.ElectronicTaxDeclarations.Service
                     FormCode = doc.GetElementsByTagName("*").Cast<XmlElement>().FirstOrDefault(e => e.LocalName == "KodFormularza")?.InnerText
                 };
             }
-            description = "Dokument przyjęty przez bramkę " + GateName(gate) + ". Numer referencyjny: " + referenceNumber;
+            description = "Dokument przyjęty przez bramkę " + (gate == GateType.Test ? "testową" : "produkcyjną") + ". Numer referencyjny: " + referenceNumber;
             return 200;
         }
 

@@ -54,6 +54,25 @@ public class Host : IDisposable
         return document;
     }
 
+    static bool certificatesInstalled;
+
+    /// <summary>
+    /// The test certificates (data/person.pfx "Jan Kowalski", data/stamp.pfx "Firma Testowa pieczec",
+    /// data/expired.pfx), password "test", in Mono's store My of the current user, once a run.
+    /// </summary>
+    public static void InstallCertificates()
+    {
+        if (certificatesInstalled) return;
+        foreach (var pfx in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data"), "*.pfx"))
+        {
+            var certmgr = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("certmgr", "-add -c -p test My \"" + pfx + "\"")
+            { UseShellExecute = false, RedirectStandardOutput = true });
+            certmgr.StandardOutput.ReadToEnd();
+            certmgr.WaitForExit();
+        }
+        certificatesInstalled = true;
+    }
+
     public IResult Do(string action, params RepositoryDocument[] documents) =>
         Manager.PerformAction(action, documents.Select(d => d.Id).ToList());
 

@@ -68,7 +68,7 @@ namespace Lorvomex.Host
             ResetParts();
         }
 
-        /// <summary>A new session: no definitions, parameters, settings set in code, nor what the servers received.</summary>
+        /// <summary>A new session: no definitions, parameters, settings set in code, registered data-layer commands, nor what the servers received.</summary>
         static void ResetParts()
         {
             ResetDefinitions();
@@ -78,6 +78,7 @@ namespace Lorvomex.Host
             PrilaDex.JPK.ApplicationLayer.Upload.JpkGateway.Reset();
             PrilaDex.JPK.ApplicationLayer.Upload.SendElectronicDeclarations.Reset();
             Session.ClearSettings();
+            Lorvomex.Common.DAL.DALFRegistration.Reset();
         }
 
         public static T Add<T>(T doc) where T : RepositoryDocument

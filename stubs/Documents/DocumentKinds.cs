@@ -250,10 +250,10 @@ namespace PrilaDex.DocumentsSystem
 
     public partial class SendingInvoicesAgreement : SendableDocument, ISendingInvoicesAgreement
     {
-        public SendingInvoicesAgreement() : base(DocumentsHierarchy.Types.Others.SendingInvoicesAgreements.Guid)
-        {
-            InternalStateId = new CIdentifier(Statuses.New.Guid);
-        }
+        public SendingInvoicesAgreement() : base(DocumentsHierarchy.Types.Others.SendingInvoicesAgreements.Guid) { }
+
+        /// <summary>The contractor the agreement belongs to (its subject in the role Recipient); null when made outside a contractor's scope.</summary>
+        public Guid? ContractorId { get; set; }
 
         public string SubjectName
         {
@@ -296,6 +296,12 @@ namespace PrilaDex.DocumentsSystem
         {
             get { return GetDate(Dimensions.ValidFromDate.Guid); }
             set { Set(Dimensions.ValidFromDate.Guid, value); }
+        }
+
+        public DateTime? ValidToDate
+        {
+            get { return GetDate(Dimensions.ValidToDate.Guid); }
+            set { Set(Dimensions.ValidToDate.Guid, value); }
         }
     }
 

@@ -26,7 +26,7 @@ namespace PrilaDex.DocumentsSystem
         /// The certificate to sign with: the company stamp (setting "CompanyStampCertificate": a
         /// thumbprint or a part of the subject) when EDF_UseStampsForSigning is set, else a certificate
         /// of the current person (whose subject names the person, or the setting "PersonCertificate").
-        /// When several fit, the user chooses.
+        /// When several fit, the user chooses; one out of its validity period is refused.
         /// </summary>
         public static IResult ChooseSigningCertificate(out X509Certificate2 certificate)
         {
@@ -73,6 +73,8 @@ namespace PrilaDex.DocumentsSystem
                         throw new OperationCanceledException("Nie wybrano certyfikatu. Podpisywanie przerwane.");
                     certificate = candidates[n - 1];
                 }
+                if (DateTime.Now > certificate.NotAfter || DateTime.Now < certificate.NotBefore)
+                    throw new InvalidOperationException(string.Format("Certyfikat {0} jest nieważny (ważny od {1:yyyy-MM-dd} do {2:yyyy-MM-dd}).", certificate.Subject, certificate.NotBefore, certificate.NotAfter));
             }
             catch (Exception e)
             {

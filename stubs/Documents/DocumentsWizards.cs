@@ -133,7 +133,7 @@ namespace PrilaDex.DocumentsSystem.UI
 
         // ---- signatures ----
 
-        /// <summary>Checks the signature of each document's signed XML and records the outcome in its state and history.</summary>
+        /// <summary>Checks the signature of each document's signed XML and records the outcome in its external state and history.</summary>
         public static IResult VerifyPurchaseDocumentsSignature(List<IPurchaseDocument> documents)
         {
             var result = new CResult("DocumentsWizardService.VerifyPurchaseDocumentsSignature");
@@ -147,7 +147,7 @@ namespace PrilaDex.DocumentsSystem.UI
                     string reason = "Dokument nie jest podpisany.";
                     bool valid = signedAttachment != null && DocumentSigning.VerifyXml(signedAttachment.Content, out signer, out reason);
                     doc.Set(DocumentsHierarchy.Dimensions.IsVerified.Guid, valid);
-                    d.InternalStateId = new CIdentifier(valid ? Statuses.Verified.Guid : Statuses.NotVerified.Guid);
+                    doc.Set(DocumentsHierarchy.Dimensions.ExternalState.Guid, valid ? Statuses.Verified.Guid : Statuses.NotVerified.Guid);
                     if (result.Check(FDocuments.SaveDocument(d)).Error)
                         return result;
                     var text = valid
@@ -376,28 +376,22 @@ namespace PrilaDex.DocumentsSystem.UI
 
         // ---- import and unknown documents ----
 
-        static readonly (string Name, Guid Type)[] importKinds =
+        /// <summary>A new document of the type with the content as its data, and the dimension values the content names.</summary>
+        static RepositoryDocument FromContent(Guid type, byte[] content, string name)
         {
-            ("dokument zakupu", Types.Foreign.PurchaseDocuments.Guid),
-            ("zamówienie obce", Types.Foreign.ForeignOrders.Guid),
-            ("dokument sprzedaży", Types.Own.SaleDocuments.Guid),
-            ("zamówienie własne", Types.Own.OwnOrders.Guid),
-            ("dokument nieznany", Types.Others.UnknownDocuments.Guid),
-        };
-
-        static Guid? AskKind(string question, bool withUnknown)
-        {
-            var kinds = importKinds.Where(k => withUnknown || k.Type != Types.Others.UnknownDocuments.Guid).ToList();
-            var text = question;
-            for (int i = 0; i < kinds.Count; i++)
-                text += string.Format("\r\n  {0}. {1}", i + 1, kinds[i].Name);
-            int n;
-            if (!int.TryParse(Session.Ask(text).Trim(), out n) || n < 1 || n > kinds.Count)
-                return null;
-            return kinds[n - 1].Type;
+            var doc = DocumentKinds.Create(type);
+            doc.Name = name;
+            doc.Attachments.Add(new Attachment { Name = name, ContentTypeId = DocumentSigning.DataContentType, Content = content });
+            if (type != Types.Others.UnknownDocuments.Guid)
+                using (var ms = new MemoryStream(content))
+                    DocumentKinds.ReadDimensions(doc, XDocument.Load(ms).Root);
+            return doc;
         }
 
-        /// <summary>Imports a file as a document of the kind the user chooses.</summary>
+        /// <summary>
+        /// Imports a file (its path asked) as a document of the kind the host recognises from its content,
+        /// else as an unknown document; a received kind is accepted at once when RDF_ImportedDocumentsAutoAccept is set.
+        /// </summary>
         public static IResult ImportDocuments()
         {
             var result = new CResult("DocumentsWizardService.ImportDocuments");
@@ -408,13 +402,9 @@ namespace PrilaDex.DocumentsSystem.UI
                     return result;
                 if (!File.Exists(path))
                     throw new FileNotFoundException("Nie znaleziono pliku " + path + ".", path);
-                var kind = AskKind("Jakiego rodzaju jest importowany dokument?", true);
-                if (kind == null)
-                    return result;
-                var doc = DocumentKinds.Create(kind.Value);
-                doc.Name = Path.GetFileName(path);
-                doc.Attachments.Add(new Attachment { Name = doc.Name, ContentTypeId = DocumentSigning.DataContentType, Content = File.ReadAllBytes(path) });
-                if (doc is AcceptableDocument acceptable)
+                var content = File.ReadAllBytes(path);
+                var doc = FromContent(DocumentKinds.Recognize(content) ?? Types.Others.UnknownDocuments.Guid, content, Path.GetFileName(path));
+                if (doc is AcceptableDocument)
                     doc.Set(DocumentsHierarchy.Dimensions.IsFromOutside.Guid, true);
                 Repository.Add(doc);
                 Repository.Log(doc.Id, "Zaimportowano dokument z pliku " + path, OperationTypes.CreateDocument.Id);
@@ -425,7 +415,7 @@ namespace PrilaDex.DocumentsSystem.UI
                     a.InternalStateId = new CIdentifier(Statuses.Accepted.Guid);
                     Repository.Log(doc.Id, OperationTypes.DocumentAcceptationSuccess.Description + " (automatycznie po imporcie)", OperationTypes.DocumentAcceptationSuccess.Id);
                 }
-                Session.Show(string.Format("Zaimportowano dokument {0} jako nr {1}.", doc.Name, doc.Id));
+                Session.Show(string.Format("Zaimportowano dokument {0} jako nr {1} ({2}).", doc.Name, doc.Id.Id, Repository.DocumentTypes[doc.DocumentTypeId].Name));
             }
             catch (Exception e)
             {
@@ -434,7 +424,11 @@ namespace PrilaDex.DocumentsSystem.UI
             return result;
         }
 
-        /// <summary>Makes each unknown document into a document of the kind the user chooses; the unknown one is removed.</summary>
+        /// <summary>
+        /// Makes each unknown document whose kind the host recognises from its content into a document of
+        /// that kind (content, attachments and history carried over); the unknown one is removed. One not
+        /// recognised stays.
+        /// </summary>
         public static IResult CreateDocumentsFromUnknown(List<IDocument> documents)
         {
             var result = new CResult("DocumentsWizardService.CreateDocumentsFromUnknown");
@@ -443,17 +437,23 @@ namespace PrilaDex.DocumentsSystem.UI
                 foreach (var d in documents ?? new List<IDocument>())
                 {
                     var unknown = Stored(d);
-                    var kind = AskKind(string.Format("Jakim dokumentem jest {0}? (inna odpowiedź = pomiń)", d.Name), false);
+                    var content = DocumentSigning.DataAttachment(unknown)?.Content;
+                    var kind = DocumentKinds.Recognize(content);
                     if (kind == null)
+                    {
+                        Session.Show(string.Format("Nie rozpoznano rodzaju dokumentu {0}; pozostaje wśród nierozpoznanych.", d.Name));
                         continue;
-                    var doc = DocumentKinds.Create(kind.Value);
-                    doc.Name = unknown.Name;
+                    }
+                    var doc = FromContent(kind.Value, content, unknown.Name);
+                    doc.Attachments.Clear();
                     doc.Attachments.AddRange(unknown.Attachments);
                     doc.History.AddRange(unknown.History);
+                    if (doc is AcceptableDocument)
+                        doc.Set(DocumentsHierarchy.Dimensions.IsFromOutside.Guid, true);
                     Repository.Add(doc);
-                    Repository.Log(doc.Id, "Utworzono dokument z dokumentu nieznanego nr " + unknown.Id, OperationTypes.DocumentCreatedFromUnknown.Id);
+                    Repository.Log(doc.Id, "Utworzono dokument z dokumentu nieznanego nr " + unknown.Id.Id, OperationTypes.DocumentCreatedFromUnknown.Id);
                     Repository.Remove(unknown.Id);
-                    Session.Show(string.Format("Utworzono dokument nr {0} z dokumentu nieznanego nr {1}.", doc.Id, unknown.Id));
+                    Session.Show(string.Format("Utworzono dokument nr {0} ({1}) z dokumentu nieznanego nr {2}.", doc.Id.Id, Repository.DocumentTypes[doc.DocumentTypeId].Name, unknown.Id.Id));
                 }
             }
             catch (Exception e)
@@ -494,37 +494,83 @@ namespace PrilaDex.DocumentsSystem.UI
 
 namespace PrilaDex.DocumentsSystem.UI.Wizards
 {
+    using Directions = PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries.AgreementDirection.Elements;
+    using Sources = PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries.AgreementSources.Elements;
+
     /// <summary>The wizards of the agreements on sending electronic invoices.</summary>
     public static partial class AgreementWizardService
     {
-        /// <summary>Registers a new agreement with a contractor (name and NIP asked); its content is an XML that can be signed.</summary>
+        static readonly (Guid Guid, string Name)[] directions =
+        {
+            (Directions.Both.Guid, Directions.Both.Name),
+            (Directions.My.Guid, Directions.My.Name),
+            (Directions.Theirs.Guid, Directions.Theirs.Name),
+        };
+
+        static DateTime? AskDate(string question, DateTime? empty)
+        {
+            var text = Session.Ask(question).Trim();
+            if (text.Length == 0)
+                return empty;
+            DateTime date;
+            if (!DateTime.TryParseExact(text, "yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out date))
+                throw new FormatException("Niepoprawna data: " + text + " (oczekiwano rrrr-mm-dd).");
+            return date;
+        }
+
+        /// <summary>
+        /// Makes a new agreement: asks the recipient's e-mail, the validity dates and the direction; the
+        /// agreement belongs to the contractor of the scope (none when scopeId is empty), its source is
+        /// "Created" and its data is an XML of those values, which can be signed and sent.
+        /// </summary>
         public static IResult AddNewAgreementWizard(Guid scopeId)
         {
             var result = new CResult("AgreementWizardService.AddNewAgreementWizard");
             try
             {
-                var name = Session.Ask("Nazwa kontrahenta (pusta = anuluj):").Trim();
-                if (string.IsNullOrEmpty(name))
+                var email = Session.Ask("Adres e-mail odbiorcy faktur (pusty = anuluj):").Trim();
+                if (string.IsNullOrEmpty(email))
                     return result;
-                var nip = Session.Ask("NIP kontrahenta:").Trim();
+                var at = email.IndexOf('@');
+                if (at <= 0 || at == email.Length - 1 || email.Contains(" "))
+                    throw new FormatException("Niepoprawny adres e-mail: " + email);
+                var from = AskDate("Umowa ważna od (rrrr-mm-dd, pusta = dziś):", DateTime.Today).Value;
+                var to = AskDate("Umowa ważna do (rrrr-mm-dd, pusta = bezterminowo):", null);
+                if (to < from)
+                    throw new ArgumentException(string.Format("Data końca ważności ({0:yyyy-MM-dd}) jest wcześniejsza niż data początku ({1:yyyy-MM-dd}).", to, from));
+                var question = "Kierunek umowy:";
+                for (int i = 0; i < directions.Length; i++)
+                    question += string.Format("\r\n  {0}. {1}", i + 1, directions[i].Name);
+                int n;
+                if (!int.TryParse(Session.Ask(question).Trim(), out n) || n < 1 || n > directions.Length)
+                    throw new OperationCanceledException("Nie wybrano kierunku umowy. Umowa nie została dodana.");
+                var direction = directions[n - 1];
+
                 var agreement = new SendingInvoicesAgreement
                 {
-                    Name = "Zgoda na e-faktury: " + name,
-                    SubjectName = name,
-                    NIP = nip,
-                    ValidFromDate = DateTime.Today,
-                    IsActive = true
+                    Name = DocumentsHierarchy.Dictionaries.AttachmentContentTypes.Elements.SendingInvoicesAgreement.Name + " (" + email + ")",
+                    ContractorId = scopeId == Guid.Empty ? (Guid?)null : scopeId,
+                    RecipientEmail = email,
+                    ValidFromDate = from,
+                    ValidToDate = to,
+                    IsActive = true,
+                    IsConfirmed = false,
+                    IsSigned = false,
+                    IsSent = false
                 };
-                var xml = new XDocument(new XElement("ZgodaNaEFaktury",
-                    new XElement("Kontrahent", name),
-                    new XElement("NIP", nip),
-                    new XElement("ObowiazujeOd", DateTime.Today.ToString("yyyy-MM-dd"))));
-                agreement.Attachments.Add(new Attachment { Name = "zgoda.xml", ContentTypeId = DocumentSigning.DataContentType, Content = Encoding.UTF8.GetBytes(xml.ToString()) });
-                if (scopeId != Guid.Empty)
-                    agreement.Set(DocumentsHierarchy.Dimensions.Directory.Guid, scopeId);
-                Repository.Add(agreement);
+                agreement.Set(DocumentsHierarchy.Dimensions.AgreementsDirection.Guid, direction.Guid);
+                agreement.Set(DocumentsHierarchy.Dimensions.AgreementsSources.Guid, Sources.Created.Guid);
+                var xml = new XDocument(new XElement("UmowaEFaktury",
+                    new XElement("Kontrahent", agreement.ContractorId),
+                    new XElement("EmailOdbiorcy", email),
+                    new XElement("WaznaOd", from.ToString("yyyy-MM-dd")),
+                    new XElement("WaznaDo", to?.ToString("yyyy-MM-dd")),
+                    new XElement("Kierunek", direction.Name)));
+                agreement.Attachments.Add(new Attachment { Name = "umowa.xml", ContentTypeId = DocumentSigning.DataContentType, Content = Encoding.UTF8.GetBytes(xml.ToString()) });
+                if (result.Check(FDocuments.SaveDocument(agreement)).Error)
+                    return result;
                 Repository.Log(agreement.Id, OperationTypes.AgreementAdded.Description, OperationTypes.AgreementAdded.Id);
-                Session.Show(string.Format("Dodano umowę nr {0}.", agreement.Id));
+                Session.Show(string.Format("Dodano umowę nr {0}.", agreement.Id.Id));
             }
             catch (Exception e)
             {
@@ -533,35 +579,68 @@ namespace PrilaDex.DocumentsSystem.UI.Wizards
             return result;
         }
 
+        /// <summary>Confirms the agreements not confirmed yet (an earlier objection is withdrawn by it).</summary>
         public static IResult ConfirmWizard(List<ISendingInvoicesAgreement> agreements)
         {
-            return SetConfirmation(agreements, true);
+            var result = new CResult("AgreementWizardService.ConfirmWizard");
+            try
+            {
+                var open = agreements.Where(a => !a.IsConfirmed).ToList();
+                foreach (var a in agreements.Where(a => a.IsConfirmed))
+                    Session.Show(string.Format("{0}: umowa jest już potwierdzona.", a.Name));
+                if (open.Count == 0 || !Session.AskYesNo(string.Format("Czy potwierdzić umowy ({0})?", open.Count)))
+                    return result;
+                foreach (var a in open)
+                {
+                    Repository.Log(a.Id, OperationTypes.EffortToConfirmAgreement.Description, OperationTypes.EffortToConfirmAgreement.Id);
+                    a.IsConfirmed = true;
+                    a.IsObjection = false;
+                    if (result.Check(FDocuments.SaveDocument(a)).Error)
+                        return result;
+                    Repository.Log(a.Id, OperationTypes.AgreementConfirmationSuccess.Description, OperationTypes.AgreementConfirmationSuccess.Id);
+                }
+                Session.Show(string.Format("Potwierdzono umów: {0}.", open.Count));
+            }
+            catch (Exception e)
+            {
+                result.Add(e);
+            }
+            return result;
         }
 
+        /// <summary>
+        /// Resigns from the agreements in one of two ways the user chooses: withdraw the confirmation (of
+        /// the confirmed ones) or decline (the contractor's objection, which also ends the confirmation).
+        /// </summary>
         public static IResult UnconfirmWizard(List<ISendingInvoicesAgreement> agreements)
         {
-            return SetConfirmation(agreements, false);
-        }
-
-        static IResult SetConfirmation(List<ISendingInvoicesAgreement> agreements, bool confirm)
-        {
-            var result = new CResult(confirm ? "AgreementWizardService.ConfirmWizard" : "AgreementWizardService.UnconfirmWizard");
+            var result = new CResult("AgreementWizardService.UnconfirmWizard");
             try
             {
                 if (agreements.Count == 0)
                     return result;
-                if (!Session.AskYesNo(string.Format(confirm ? "Czy potwierdzić umowy ({0})?" : "Czy odrzucić umowy ({0})?", agreements.Count)))
+                var answer = Session.Ask(string.Format("Rezygnacja z umów ({0}):\r\n  1. Wycofaj potwierdzenie\r\n  2. Odmów (sprzeciw)\r\n(inna odpowiedź = anuluj)", agreements.Count)).Trim();
+                if (answer != "1" && answer != "2")
                     return result;
+                bool decline = answer == "2";
+                int done = 0;
                 foreach (var a in agreements)
                 {
-                    a.IsConfirmed = confirm;
-                    a.IsObjection = !confirm;
-                    ((RepositoryDocument)a).Set(DocumentsHierarchy.Dimensions.InternalState.Guid, confirm ? Statuses.Confirmed.Guid : Statuses.Rejected.Guid);
+                    if (decline ? a.IsObjection : !a.IsConfirmed)
+                    {
+                        Session.Show(string.Format(decline ? "{0}: umowa została już odrzucona." : "{0}: umowa nie jest potwierdzona.", a.Name));
+                        continue;
+                    }
+                    Repository.Log(a.Id, OperationTypes.EffortToUnconfirmAgreement.Description, OperationTypes.EffortToUnconfirmAgreement.Id);
+                    a.IsConfirmed = false;
+                    if (decline)
+                        a.IsObjection = true;
                     if (result.Check(FDocuments.SaveDocument(a)).Error)
                         return result;
-                    var op = confirm ? OperationTypes.AgreementConfirmationSuccess.Id : OperationTypes.AgreementUnconfirmationSuccess.Id;
-                    Repository.Log(a.Id, confirm ? OperationTypes.AgreementConfirmationSuccess.Description : OperationTypes.AgreementUnconfirmationSuccess.Description, op);
+                    Repository.Log(a.Id, OperationTypes.AgreementUnconfirmationSuccess.Description + (decline ? ": odmowa (sprzeciw)" : ": wycofano potwierdzenie"), OperationTypes.AgreementUnconfirmationSuccess.Id);
+                    done++;
                 }
+                Session.Show(string.Format(decline ? "Odrzucono umów: {0}." : "Wycofano potwierdzenie umów: {0}.", done));
             }
             catch (Exception e)
             {
@@ -570,6 +649,7 @@ namespace PrilaDex.DocumentsSystem.UI.Wizards
             return result;
         }
 
+        /// <summary>Signs the agreements' data XML, as the sale documents are signed (company stamp or the current person's certificate).</summary>
         public static IResult SignWizard(List<ISendingInvoicesAgreement> agreements)
         {
             var result = new CResult("AgreementWizardService.SignWizard");
@@ -583,6 +663,7 @@ namespace PrilaDex.DocumentsSystem.UI.Wizards
                 foreach (var a in agreements)
                     if (result.Check(DocumentsWizardService.SignOne(a, certificate)).Error)
                         return result;
+                Session.Show(string.Format("Podpisano umów: {0} (certyfikat: {1}).", agreements.Count, certificate.Subject));
             }
             catch (Exception e)
             {
@@ -598,9 +679,11 @@ namespace PrilaDex.DocumentsSystem.UI.Wizards
             {
                 if (agreements.Count == 0)
                     return result;
-                if (!Session.AskYesNo(string.Format("Czy usunąć umowy ({0})?", agreements.Count)))
+                if (!Session.AskYesNo(string.Format("Czy usunąć umowy ({0}: {1})?", agreements.Count, string.Join(", ", agreements.Select(a => a.Name)))))
                     return result;
-                result.Check(FDocuments.DeleteDocuments(agreements.Cast<IDocument>()));
+                if (result.Check(FDocuments.DeleteDocuments(agreements.Cast<IDocument>())).Error)
+                    return result;
+                Session.Show(string.Format("Usunięto umów: {0}.", agreements.Count));
             }
             catch (Exception e)
             {
@@ -609,7 +692,7 @@ namespace PrilaDex.DocumentsSystem.UI.Wizards
             return result;
         }
 
-        /// <summary>Switches the agreement between active and inactive.</summary>
+        /// <summary>Switches each agreement between active and inactive, after the user agrees.</summary>
         public static IResult InvertActivityWizard(List<ISendingInvoicesAgreement> agreements)
         {
             var result = new CResult("AgreementWizardService.InvertActivityWizard");
@@ -620,11 +703,14 @@ namespace PrilaDex.DocumentsSystem.UI.Wizards
                     var activate = !a.IsActive;
                     if (!Session.AskYesNo(string.Format(activate ? "Czy aktywować umowę {0}?" : "Czy dezaktywować umowę {0}?", a.Name)))
                         continue;
+                    Repository.Log(a.Id, activate ? OperationTypes.EffortToActivateAgreement.Description : OperationTypes.EffortToDesactivateAgreement.Description,
+                        activate ? OperationTypes.EffortToActivateAgreement.Id : OperationTypes.EffortToDesactivateAgreement.Id);
                     a.IsActive = activate;
                     if (result.Check(FDocuments.SaveDocument(a)).Error)
                         return result;
                     Repository.Log(a.Id, activate ? OperationTypes.AgreementActivationSucces.Description : OperationTypes.AgreementDesactivationSucces.Description,
                         activate ? OperationTypes.AgreementActivationSucces.Id : OperationTypes.AgreementDesactivationSucces.Id);
+                    Session.Show(string.Format(activate ? "Aktywowano umowę {0}." : "Dezaktywowano umowę {0}.", a.Name));
                 }
             }
             catch (Exception e)

@@ -1,7 +1,9 @@
 // Stand-in for the B2B document exchange "Między firmami" (a server) and the host's services that
 // talk to it (PrilaDex.DocumentsSystem.Services): in process, it records every sending of a
 // document, its state and its events (sent, received, rejected, cancelled), the documents received
-// from partners, and copies the events into the documents' history when asked to synchronize.
+// from partners, and copies the events into the documents' history when asked to synchronize. A
+// document sent to the company's own NIP (setting "Company.NIP") is delivered to the company's own
+// inbox: it arrives as an unknown document, and its rejection reaches the sending.
 // Whether the exchange is reachable is the session setting "B2BConnection" (default on).
 using System;
 using System.Collections.Generic;
@@ -55,6 +57,8 @@ namespace PrilaDex.DocumentsSystem.Services
         public Guid PoohDocumentUUID { get; internal set; }
         public string Sender { get; internal set; }
         public string Name { get; internal set; }
+        /// <summary>The sending it came by, when the sender is this company.</summary>
+        public Guid? SendingId { get; internal set; }
         public bool IsRejected { get; internal set; }
         public string RejectReason { get; internal set; }
     }
@@ -78,9 +82,9 @@ namespace PrilaDex.DocumentsSystem.Services
         public static IEnumerable<PoohSendingInfo> AllSendings(Guid documentId) => Sendings.Where(s => s.DocumentId == documentId);
 
         /// <summary>A partner's document arrives: the host stores it as an unknown document that keeps the exchange's id.</summary>
-        public static UnknownDocument ReceiveDocument(string sender, string name, byte[] content)
+        public static UnknownDocument ReceiveDocument(string sender, string name, byte[] content, Guid? sendingId = null)
         {
-            var received = new PoohReceivedDocument { PoohDocumentUUID = Guid.NewGuid(), Sender = sender, Name = name };
+            var received = new PoohReceivedDocument { PoohDocumentUUID = Guid.NewGuid(), Sender = sender, Name = name, SendingId = sendingId };
             Received.Add(received);
             var doc = new UnknownDocument { Name = name, PoohDocumentUUID = received.PoohDocumentUUID };
             doc.Attachments.Add(new Attachment
@@ -137,6 +141,15 @@ namespace PrilaDex.DocumentsSystem.Services
             // The sender's host writes the sending into the history itself.
             sending.Events[0].Synchronized = true;
             PoohDocumentsService.Sendings.Add(sending);
+
+            var company = new string((Session.Setting("Company.NIP") ?? "").Where(char.IsDigit).ToArray());
+            if (company.Length > 0 && new string(recipient.Where(char.IsDigit).ToArray()) == company)
+            {
+                var doc = document as RepositoryDocument ?? Repository.Find(document.Id);
+                var content = DocumentSigning.SignedAttachment(doc) ?? DocumentSigning.DataAttachment(doc);
+                PoohDocumentsService.ReceiveDocument(company, document.Name, content?.Content, sending.SendingId);
+                sending.AddEvent(PoohSendingState.Received, "Odbiorca odebrał dokument");
+            }
             return result;
         }
 
@@ -188,7 +201,7 @@ namespace PrilaDex.DocumentsSystem.Services
                 }
             }
             if (doc is ISendableDocumentWithDeliverConfirmation d)
-                d.IsDelivered = PoohDocumentsService.Sendings.Any(x => x.DocumentId == doc.Id.GuidId && x.State == PoohSendingState.Received);
+                d.IsDelivered = PoohDocumentsService.Sendings.Any(x => x.DocumentId == doc.Id.GuidId && x.Events.Any(e => e.State == PoohSendingState.Received));
         }
 
         static Guid OperationTypeOf(PoohSendingState state)
@@ -241,6 +254,7 @@ namespace PrilaDex.DocumentsSystem.Services
             {
                 received.IsRejected = true;
                 received.RejectReason = reason;
+                PoohDocumentsService.Sendings.FirstOrDefault(s => s.SendingId == received.SendingId)?.AddEvent(PoohSendingState.Rejected, "Odbiorca odrzucił dokument: " + reason);
             }
             return result;
         }

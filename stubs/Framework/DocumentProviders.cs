@@ -53,17 +53,12 @@ namespace PrilaDex.DocumentsSystem
 
         /// <summary>
         /// A new document of the type: named after the file, whose content becomes its data attachment;
-        /// the root's child elements named by a dimension's symbol give that dimension's value.
+        /// the root's child elements named by a dimension's symbol give that dimension's value (a dictionary element by its symbol).
         /// </summary>
         public virtual RepositoryDocument CreateDocument(string file)
         {
             var doc = NewDocument(File.ReadAllBytes(file), Path.GetFileName(file));
-            foreach (var element in System.Xml.Linq.XDocument.Load(file).Root.Elements())
-            {
-                var dimension = Repository.Dimensions.Values.FirstOrDefault(d => d.Symbol == element.Name.LocalName);
-                if (dimension != null)
-                    doc.Set(dimension.Id.GuidId, Convert.ChangeType(element.Value, Nullable.GetUnderlyingType(dimension.ClrType) ?? dimension.ClrType, System.Globalization.CultureInfo.InvariantCulture));
-            }
+            DocumentKinds.ReadDimensions(doc, System.Xml.Linq.XDocument.Load(file).Root);
             return Repository.Add(doc);
         }
 

@@ -79,6 +79,8 @@ namespace Lorvomex.Common.DAL
 
         public static void Register(string entity, string command, Func<CDALRequest, IResult> run) => commands[Key(entity, command)] = run;
 
+        internal static void Reset() => commands.Clear();
+
         public static IResult CommandExists(string entity, string command, out bool exists)
         {
             exists = commands.ContainsKey(Key(entity, command));

@@ -126,6 +126,8 @@ namespace PrilaDex.DocumentsSystem
                 Content = File.ReadAllBytes(xmlFile)
             });
             report.InternalStateId = new CIdentifier(PrilaDex.DocumentsSystem.DocumentsHierarchy.Dictionaries.Statuses.Elements.New.Guid);
+            // What the host keeps beside the file (e.g. the sequence number NUMER_KOLEJNY): root child elements named by a dimension symbol.
+            DocumentKinds.ReadDimensions(report, System.Xml.Linq.XDocument.Load(xmlFile).Root);
         }
     }
 

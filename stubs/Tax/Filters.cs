@@ -1,12 +1,17 @@
 // Stand-in for the host's list filters: a filter XML (FilterSet / FilterGroup / FilterValue / <feature>)
 // read into groups of feature filter values, and the listed document element type that lists the
 // documents of a type in the in-memory repository that pass such a filter. A feature is a dimension,
-// named by its node in the constants tree (DocumentsHierarchy.Dimensions.<name>).
+// named by its node in the constants tree (DocumentsHierarchy.Dimensions.<name>). The host checks a
+// received filter XML against the type's filter schema (an element for each filterable dimension, by its
+// symbol) before it reads it.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Xml;
+using System.Xml.Linq;
+using System.Xml.Schema;
 using Lorvomex.Common.Defs;
 using Lorvomex.Host;
 using PrilaDex.DocumentsSystem.UI;
@@ -164,6 +169,7 @@ namespace PrilaDex.DocumentsSystem.Services
             {
                 var doc = new XmlDocument();
                 doc.LoadXml(filterXml);
+                CheckAgainstSchema(documentsTypeId, doc);
                 foreach (XmlElement groupElement in doc.DocumentElement.GetElementsByTagName("FilterGroup"))
                 {
                     var group = new ListedDetailedElementFeatureGroupValue { RequireAllValues = groupElement.GetAttribute("RequireAllValues") == "1" };
@@ -187,15 +193,41 @@ namespace PrilaDex.DocumentsSystem.Services
             return res;
         }
 
+        /// <summary>
+        /// Each FilterValue, its features written by their dimension symbols, must be valid against the
+        /// filter schema the type has (none: not checked).
+        /// </summary>
+        static void CheckAgainstSchema(IIdentifier documentsTypeId, XmlDocument doc)
+        {
+            if (documentsTypeId == null || !Repository.DocumentTypes.TryGetValue(documentsTypeId.GuidId, out var type) || type.FilterSchema == null)
+                return;
+            var schemas = new XmlSchemaSet();
+            schemas.Add(XmlSchema.Read(new StringReader(type.FilterSchema), null));
+            schemas.Compile();
+            var root = schemas.GlobalElements.Names.OfType<XmlQualifiedName>().First();
+            foreach (XmlElement valueElement in doc.GetElementsByTagName("FilterValue"))
+            {
+                var filter = new XElement(XName.Get(root.Name, root.Namespace), valueElement.ChildNodes.OfType<XmlElement>()
+                    .Select(f => new XElement(XName.Get(Dimension(f.LocalName, "Symbol") as string ?? f.LocalName, root.Namespace), (f["Value"] ?? f).InnerText)));
+                new XDocument(filter).Validate(schemas, (s, e) =>
+                    throw new XmlSchemaValidationException(string.Format("Filtr typu dokumentów {0} nie przyjmuje {1}: {2}", type.Name, filter, e.Message)));
+            }
+        }
+
         /// <summary>The Guid of the dimension named by the constants tree node DocumentsHierarchy.Dimensions.&lt;name&gt;.</summary>
         static Guid DimensionGuid(string name)
+        {
+            if (Dimension(name, "Guid") is Guid g) return g;
+            throw new Exception("Nieznana cecha filtra: " + name);
+        }
+
+        /// <summary>A member (Guid, Symbol) of the constants tree node DocumentsHierarchy.Dimensions.&lt;name&gt;, null when there is none.</summary>
+        static object Dimension(string name, string member)
         {
             const string prefix = "PrilaDex.DocumentsSystem.DocumentsHierarchy.Dimensions";
             var asm = typeof(DocumentsTypesFilters).Assembly;
             var type = asm.GetType(prefix + "." + name) ?? asm.GetType(prefix + "+" + name);
-            var member = type?.GetField("Guid")?.GetValue(null) ?? type?.GetProperty("Guid")?.GetValue(null);
-            if (member is Guid g) return g;
-            throw new Exception("Nieznana cecha filtra: " + name);
+            return type?.GetField(member)?.GetValue(null) ?? type?.GetProperty(member)?.GetValue(null);
         }
     }
 }

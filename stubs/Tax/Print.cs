@@ -1,7 +1,7 @@
 // Stand-in for the host's declaration printing: an HTML page made from the declaration XML and the
 // UPO XML (with the XSLT "<form code>.xsl" of the folder in the setting "XsltFolder" when there is one,
 // else with a plain XSLT that lists the elements), and the dialog that asks what to print. "Printing"
-// writes the page to the folder in the setting "PrintFolder" (the temp folder when unset).
+// writes the page to the folder in the setting "PrintFolder" (the temp folder when unset or empty).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -58,7 +58,8 @@ namespace PrilaDex.DocumentsSystem.UI.Tools
                 return res;
             try
             {
-                var folder = Session.Setting("PrintFolder", Path.GetTempPath());
+                var folder = Session.Setting("PrintFolder");
+                if (string.IsNullOrEmpty(folder)) folder = Path.GetTempPath();
                 Directory.CreateDirectory(folder);
                 var file = Path.Combine(folder, "wydruk_deklaracji_" + DateTime.Now.ToString("yyyyMMdd_HHmmss_fff") + ".html");
                 File.WriteAllText(file, html, Encoding.UTF8);

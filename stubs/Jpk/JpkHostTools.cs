@@ -1,9 +1,10 @@
 // Stand-in for host tools the JPK actions use: the company data of the session settings, opening a
-// file with its program, the resolver of the tax administration's stylesheet addresses (from a local
+// file with its program (recorded and told, nothing started), the resolver of the tax administration's stylesheet addresses (from a local
 // folder named in the settings, never the network), the remote data management service interface,
 // and the parameters handed to the JPK V7 viewer.
 using System;
 using System.ComponentModel;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -89,18 +90,14 @@ namespace PrilaDex.Tools
 {
     public static partial class FileTools
     {
-        /// <summary>Opens the file with the program the system gives it.</summary>
+        /// <summary>What was opened or started this session, one line each (the file, or the program and its arguments).</summary>
+        public static readonly List<string> Started = new List<string>();
+
+        /// <summary>Opens the file with the program the system gives it: here it is recorded and told, no program is started.</summary>
         public static void StartProcess(string path)
         {
+            Started.Add(path);
             Session.Show(string.Format("Otwieranie pliku '{0}'.", path));
-            try
-            {
-                Process.Start(new ProcessStartInfo(path) { UseShellExecute = true });
-            }
-            catch (Win32Exception ex)
-            {
-                Session.Show(string.Format("Nie można otworzyć pliku '{0}': {1}", path, ex.Message));
-            }
         }
     }
 

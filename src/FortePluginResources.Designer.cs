@@ -264,7 +264,11 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to the XSLT that makes the HTML page of a JPK report's UPO.
+        ///   Looks up a localized string similar to e-Tożsamość potwierdzenia odbioru dokumentu XML składającego się z danych urzędu skarbowego: NIP, Nazwa, Urząd skarbowy, Kod MDR i podpis elektroniczny poprzedzony znacznikiem &lt;Signature&gt;. Dane te zawierają również informacje dla wizualizacji. Wszystkie dane są w formacie UTF-8. UPO jest dokumentem, dzięki któremu Podatnik ma pewność, że dokument deklaracji i inny został odebrany przez serwer e-Urząd Skarbowy.
+        ///&lt;br /&gt;
+        ///Istnieją trzy sposoby pobrania UPO:
+        ///&lt;br/&gt;
+        ///1. Jeżeli w ewidencji deklaracji czy dokumentów elektronicznych w kol [rest of string was truncated]&quot;;.
         /// </summary>
         public static string upo {
             get {

@@ -1,11 +1,9 @@
 // Stand-in for host tools the JPK actions use: the company data of the session settings, opening a
-// file with its program (recorded and told, nothing started), the resolver of the tax administration's stylesheet addresses (from a local
-// folder named in the settings, never the network), the remote data management service interface,
-// and the parameters handed to the JPK V7 viewer.
+// file with its program (recorded and told, nothing is started), the resolver of the tax
+// administration's stylesheet addresses (from a local folder named in the settings, never the
+// network), the remote data management service interface, and the parameters handed to the JPK V7 viewer.
 using System;
-using System.ComponentModel;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Security.Cryptography.X509Certificates;

@@ -1,6 +1,7 @@
 // Stand-in for the host's declaration printing: an HTML page made from the declaration XML and the
 // UPO XML (with the XSLT "<form code>.xsl" of the folder in the setting "XsltFolder" when there is one,
-// else with a plain XSLT that lists the elements), and the dialog that asks what to print. "Printing"
+// else with a plain XSLT that lists the elements), the page of a UPO with a description below it, and
+// the dialog that asks what to print. "Printing"
 // writes the page to the folder in the setting "PrintFolder" (the temp folder when unset or empty).
 using System;
 using System.Collections.Generic;
@@ -36,8 +37,16 @@ namespace PrilaDex.DocumentsSystem.UI.Tools
 </xsl:template>
 </xsl:stylesheet>";
 
+        /// <summary>The HTML page of an XML document (a UPO): its elements in a table, the description (HTML) below them.</summary>
+        public static string GetHtmlFromXml(string xml, string description)
+        {
+            var page = Transform(xml, PlainXslt).TrimEnd();
+            int end = page.LastIndexOf("</body>", StringComparison.OrdinalIgnoreCase);
+            return page.Substring(0, end) + "<p class=\"description\">" + description + "</p></body></html>";
+        }
+
         /// <summary>The HTML made from the XML by the XSLT.</summary>
-        public static string GetHtmlFromXml(string xml, string xslt)
+        static string Transform(string xml, string xslt)
         {
             var transform = new XslCompiledTransform();
             using (var r = XmlReader.Create(new StringReader(xslt)))
@@ -84,10 +93,10 @@ namespace PrilaDex.DocumentsSystem.UI.Tools
                     if (printDeclaration && doc.OriginalContent != null)
                     {
                         var xml = Read(doc.OriginalContent.Content);
-                        parts.Add(Body(GetHtmlFromXml(xml, XsltFor(xml))));
+                        parts.Add(Body(Transform(xml, XsltFor(xml))));
                     }
                     if (printUPO && doc.Upo != null)
-                        parts.Add(Body(GetHtmlFromXml(Read(doc.Upo.Content), PlainXslt)));
+                        parts.Add(Body(Transform(Read(doc.Upo.Content), PlainXslt)));
                 }
 
                 var page = new StringBuilder();

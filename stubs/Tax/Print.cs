@@ -25,7 +25,8 @@ namespace PrilaDex.DocumentsSystem.UI.Tools
 <xsl:output method=""html"" encoding=""utf-8""/>
 <xsl:template match=""/"">
 <html><head><meta charset=""utf-8""/><title><xsl:value-of select=""local-name(*)""/></title>
-<style type=""text/css"">body{font-family:sans-serif;font-size:12px;} .head_table{width:100%;border-collapse:collapse;} td{border:1px solid #999;padding:2px 4px;}</style>
+<style type=""text/css"">body{font-family:sans-serif;font-size:12px;} .head_table{width:100%;border-collapse:collapse;} td{border:1px solid #999;padding:2px 4px;}
+</style>
 </head><body>
 <table class=""head_table""><tr><td><b><xsl:value-of select=""local-name(*)""/></b></td></tr></table>
 <table>

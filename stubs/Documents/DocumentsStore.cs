@@ -173,24 +173,12 @@ namespace PrilaDex.DocumentsSystem
 
 namespace PrilaDex.Tools
 {
-    /// <summary>The help topic of the dialogs shown while the scope is open.</summary>
+    /// <summary>The help topic of the dialogs shown while the scope is open (the console has no help).</summary>
     public partial class HelpNumberScope : IDisposable
     {
-        [ThreadStatic] static string current;
-        readonly string previous;
+        public HelpNumberScope(string helpNumber) { }
 
-        public HelpNumberScope(string helpNumber)
-        {
-            previous = current;
-            current = helpNumber;
-        }
-
-        public static string Current => current;
-
-        public void Dispose()
-        {
-            current = previous;
-        }
+        public void Dispose() { }
     }
 }
 

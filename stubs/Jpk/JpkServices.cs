@@ -85,10 +85,6 @@ namespace PrilaDex.JPK.ApplicationLayer.Domain
             return signed ?? JpkXmlSignature.Sign(xml, certificate);
         }
 
-        /// <summary>The address of the gate.</summary>
-        public static Uri GateAddress(GateType gateType) =>
-            new Uri(gateType == GateType.Test ? "https://test-e-dokumenty.mf.gov.pl/api/Storage" : "https://e-dokumenty.mf.gov.pl/api/Storage");
-
         /// <summary>
         /// The way to the gate: when a proxy is set ("JpkGatewayProxy"), it wants a user name (the setting
         /// "JpkGatewayProxyUser" when given, else any), asked for through ShowNetAuthenticate, or the

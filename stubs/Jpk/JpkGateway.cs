@@ -12,6 +12,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography.Xml;
 using System.Text;
 using System.Xml;
+using PrilaDex.DocumentsSystem;
 using PrilaDex.ElectronicTaxDeclarations;
 
 namespace PrilaDex.JPK.ApplicationLayer.Upload
@@ -232,29 +233,14 @@ namespace PrilaDex.JPK.ApplicationLayer.Upload
         }
     }
 
-    /// <summary>Enveloped XML signatures (the framework's SignedXml) made with a certificate's private key.</summary>
+    /// <summary>The JPK files' XML signatures: the host's document signing, on XML text.</summary>
     internal static class JpkXmlSignature
     {
         internal static string Sign(string xml, X509Certificate2 certificate)
         {
             if (certificate == null)
                 throw new ArgumentNullException(nameof(certificate));
-            RSA key = certificate.GetRSAPrivateKey();
-            if (key == null)
-                throw new CryptographicException(string.Format("Certyfikat '{0}' nie ma klucza prywatnego RSA.", certificate.Subject));
-
-            XmlDocument doc = new XmlDocument { PreserveWhitespace = true, XmlResolver = null };
-            doc.LoadXml(xml);
-            SignedXml signed = new SignedXml(doc) { SigningKey = key };
-            Reference reference = new Reference("");
-            reference.AddTransform(new XmlDsigEnvelopedSignatureTransform());
-            signed.AddReference(reference);
-            KeyInfo keyInfo = new KeyInfo();
-            keyInfo.AddClause(new KeyInfoX509Data(certificate));
-            signed.KeyInfo = keyInfo;
-            signed.ComputeSignature();
-            doc.DocumentElement.AppendChild(doc.ImportNode(signed.GetXml(), true));
-            return doc.OuterXml;
+            return Encoding.UTF8.GetString(DocumentSigning.SignXml(Encoding.UTF8.GetBytes(xml), certificate)).TrimStart('\uFEFF');
         }
 
         /// <summary>Null when the document's signature verifies with the certificate it carries, else why not.</summary>
@@ -262,18 +248,7 @@ namespace PrilaDex.JPK.ApplicationLayer.Upload
         {
             try
             {
-                XmlElement element = doc.GetElementsByTagName("Signature", SignedXml.XmlDsigNamespaceUrl).OfType<XmlElement>().FirstOrDefault();
-                if (element == null)
-                    return "Dokument nie jest podpisany.";
-                SignedXml signed = new SignedXml(doc);
-                signed.LoadXml(element);
-                X509Certificate2 certificate = signed.KeyInfo?.OfType<KeyInfoX509Data>()
-                    .SelectMany(d => d.Certificates.OfType<X509Certificate>()).Select(c => new X509Certificate2(c)).FirstOrDefault();
-                if (certificate == null)
-                    return "Podpis nie zawiera certyfikatu.";
-                if (!signed.CheckSignature(certificate, true))
-                    return "Podpis nie jest zgodny z treścią dokumentu.";
-                return null;
+                return DocumentSigning.VerifyXml(Encoding.UTF8.GetBytes(doc.OuterXml), out _, out string reason) ? null : reason;
             }
             catch (CryptographicException ex)
             {

@@ -79,8 +79,10 @@ static class Program
                 break;
             case "do":
                 var numbers = args.Skip(1).Where(a => a.All(char.IsDigit)).Select(int.Parse).ToArray();
-                var result = numbers.Length > 0 ? manager.PerformAction(args[0], numbers)
-                    : manager.PerformAction(manager.FindType(args.ElementAtOrDefault(1) ?? "") ?? throw new ArgumentException("Podaj numery dokumentów albo typ"), args[0], new List<IIdentifier>());
+                var typeName = args.Skip(1).FirstOrDefault(a => !a.All(char.IsDigit));
+                var result = typeName == null ? manager.PerformAction(args[0], numbers)
+                    : manager.PerformAction(manager.FindType(typeName) ?? throw new ArgumentException("Nie ma typu " + typeName), args[0],
+                        numbers.Select(n => (Repository.Find(n) ?? throw new ArgumentException("Nie ma dokumentu nr " + n)).Id).ToList());
                 result.ShowOr(() => "Wykonano " + args[0]);
                 break;
             case "menu":

@@ -29,7 +29,7 @@ public class JpkTests
         (natural ? "<OsobaFizyczna><NIP>" + nip + "</NIP><ImiePierwsze>Jan</ImiePierwsze></OsobaFizyczna>"
                  : "<OsobaNiefizyczna><NIP>" + nip + "</NIP></OsobaNiefizyczna>") +
         "</Podmiot1><NUMER_KOLEJNY>1</NUMER_KOLEJNY>" + extra +
-        "<Deklaracja><P_51>100</P_51></Deklaracja><Ewidencja><SprzedazWiersz><LpSprzedazy>1</LpSprzedazy></SprzedazWiersz></Ewidencja></JPK>";
+        "<Deklaracja><PozycjeSzczegolowe><P_51>100</P_51></PozycjeSzczegolowe></Deklaracja><Ewidencja><SprzedazWiersz><LpSprzedazy>1</LpSprzedazy></SprzedazWiersz><SprzedazCtrl><LiczbaWierszySprzedazy>1</LiczbaWierszySprzedazy></SprzedazCtrl></Ewidencja></JPK>";
 
     static string Kr(string formCode = "JPK_KR") =>
         "<JPK xmlns=\"http://jpk.mf.gov.pl/wzor/2016/03/09/03091/\"><Naglowek><KodFormularza>" + formCode + "</KodFormularza>" +
@@ -405,26 +405,21 @@ public class JpkTests
             host.Do("POKAZ", pd);
             Assert.Equal(Path.ChangeExtension(R(pd).HyperLink, ".xlsx"), FileTools.Started.Last());
 
-            // Quick preview: the namespace's stylesheet from the local folder, with the UPO reference number.
-            var xslt = Path.Combine(Path.GetTempPath(), "jpk-xslt-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(xslt, "crd.gov.pl/wzor/2021/12/27/11148"));
-            File.WriteAllText(Path.Combine(xslt, "crd.gov.pl/wzor/2021/12/27/11148/styl.xsl"),
-                "<xsl:stylesheet version=\"1.0\" xmlns:xsl=\"http://www.w3.org/1999/XSL/Transform\" xmlns:j=\"" + Ns + "\"><xsl:template match=\"/\">" +
-                "<html><body><div class=\"naglowek\"><table><tr><td class=\"etykieta\">Kod</td></tr></table></div>" +
-                "<p>P_51=<xsl:value-of select=\"//j:P_51\"/>, wierszy=<xsl:value-of select=\"count(//j:SprzedazWiersz)\"/></p><div class=\"lamstrone\">Pouczenie</div></body></html></xsl:template></xsl:stylesheet>");
-            Session.SetSetting("XsltFolder", xslt);
+            // Quick preview: the shipped stylesheet (xslt/ beside the program), with the UPO reference number.
+            Session.SetSetting("XsltFolder", "xslt");
             DocumentActionsDefinition.SendJpkReports(new IJpkReport[] { R(v7) }, Certificate("Jan Kowalski"), null);
             host.Do("POTWIERDZ", v7);
             Assert.False(host.Do("PODGLAD", v7).Error);
             var html = File.ReadAllText(FileTools.Started.Last());
-            Assert.Contains("P_51=100, wierszy=0", html);
-            Assert.Contains(R(v7).ReferenceNumber, html);
-            Assert.DoesNotContain("Pouczenie", html);
+            Assert.Contains("<td>P_51</td><td>100</td>", html);
+            Assert.DoesNotContain("LiczbaWierszySprzedazy", html);
+            Assert.Contains("Numer referencyjny:</td><td class=\"wartosc\">" + R(v7).ReferenceNumber, html);
+            Assert.Contains("@media print {body", html);
+            Assert.DoesNotContain("class=\"lamstrone\"", html);
 
-            Session.SetSetting("XsltFolder", Path.Combine(xslt, "brak"));
+            Session.SetSetting("XsltFolder", "brak");
             Assert.True(host.Do("PODGLAD", v7).Error);
             Assert.Contains("Brak szybkiego podglądu", host.Do("PODGLAD", pd).ToString());
-            Directory.Delete(xslt, true);
         }
     }
 

@@ -101,7 +101,7 @@ namespace PrilaDex.Tools
 
     /// <summary>
     /// Resolves the addresses of the tax administration's stylesheets (and what they import) to files
-    /// of the local folder named by the setting "XsltFolder": "http://host/a/b/styl.xsl" is
+    /// of the local folder named by the setting "XsltFolder" (relative to the running program's folder): "http://host/a/b/styl.xsl" is
     /// "&lt;folder&gt;/host/a/b/styl.xsl", else "&lt;folder&gt;/styl.xsl". Nothing is fetched from the network.
     /// </summary>
     public partial class CrdXmlResolver : XmlUrlResolver
@@ -114,6 +114,7 @@ namespace PrilaDex.Tools
             string folder = Session.Setting("XsltFolder");
             if (string.IsNullOrEmpty(folder))
                 throw new FileNotFoundException(string.Format("Nie ustawiono lokalnego katalogu arkuszy XSLT (XsltFolder) dla '{0}'.", absoluteUri));
+            folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, folder);
             string relative = (absoluteUri.Host + absoluteUri.AbsolutePath).Replace('/', Path.DirectorySeparatorChar);
             string full = Path.Combine(folder, relative);
             if (File.Exists(full))

@@ -1,7 +1,8 @@
 // Stand-in for the framework's process start (System.Diagnostics.Process) as the JPK preview uses
-// it: the file to open or the program to start (the JPK V7 viewer) with its arguments is recorded
-// with FileTools.StartProcess and told; no program is started, so nothing opens a window. Declared in
-// the plug-in's namespace, where it wins over the framework's type that the calling file imports.
+// it: a program started with its StartInfo (the JPK V7 viewer) is handed on to the framework's
+// Process, which Mono runs; opening a file or the preview page with its associated program, which
+// needs a desktop, is recorded with FileTools.StartProcess and told. Declared in the plug-in's
+// namespace, where it wins over the framework's type that the calling file imports.
 using System.Diagnostics;
 
 namespace PrilaDex.Forte.DocumentsSystem.Plugin
@@ -10,17 +11,12 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
     {
         public ProcessStartInfo StartInfo { get; set; } = new ProcessStartInfo();
 
-        public bool Start()
-        {
-            PrilaDex.Tools.FileTools.StartProcess(string.IsNullOrEmpty(StartInfo.Arguments) ? StartInfo.FileName : StartInfo.FileName + " " + StartInfo.Arguments);
-            return true;
-        }
+        public bool Start() => System.Diagnostics.Process.Start(StartInfo) != null;
 
         public static Process Start(string fileName)
         {
-            var process = new Process { StartInfo = new ProcessStartInfo(fileName) };
-            process.Start();
-            return process;
+            PrilaDex.Tools.FileTools.StartProcess(fileName);
+            return new Process { StartInfo = new ProcessStartInfo(fileName) };
         }
     }
 }

@@ -102,7 +102,7 @@ static class Program
             case "quit":
                 return false;
             default:
-                Console.WriteLine("Polecenia: types, add <typ> <plik>, list [<typ>], show <nr>, do <akcja> <nr>..., menu [<n>], panels, params, set <parametr> <wartość>, quit");
+                Console.WriteLine("Polecenia: types, add <typ> <plik>, list [<typ>], show <nr>, do <akcja> <nr>..., do <akcja> <typ> [<nr>...], menu [<n>], panels, params, set <parametr> <wartość>, quit");
                 break;
         }
         return true;

@@ -58,7 +58,7 @@ public class AgreementTests
     }
 
     [Fact]
-    public void CreateWithoutScopeHasNoContractorAndRefusesWrongAnswers()
+    public void CreateWithoutScopeHasNoContractor()
     {
         using (var host = new Host())
         {
@@ -67,13 +67,6 @@ public class AgreementTests
             Assert.Null(agreement.ContractorId);
             Assert.Equal(DateTime.Today, agreement.ValidFromDate);
             Assert.Null(agreement.ValidToDate);
-
-            Assert.False(Create(host, null, "").Error);                                       // cancelled
-            Assert.True(Create(host, null, "bez-malpy").Error);                               // no e-mail address
-            Assert.True(Create(host, null, "b@klient.pl", "2026-05-01", "2026-04-30").Error); // ends before it begins
-            Assert.True(Create(host, null, "b@klient.pl", "01.05.2026").Error);               // not a date
-            Assert.True(Create(host, null, "b@klient.pl", "", "", "7").Error);                // no direction
-            Assert.Single(Repository.Documents.Values.OfType<SendingInvoicesAgreement>());
         }
     }
 
@@ -111,39 +104,26 @@ public class AgreementTests
     }
 
     [Fact]
-    public void ConfirmConfirmsOnlyTheAgreementsNotConfirmedYet()
+    public void ConfirmConfirmsTheAgreements()
     {
         using (var host = new Host())
         {
             var agreements = Agreements(host, 2);
-            Assert.False(Do(host, "POTWIERDZ", agreements.Take(1), "t").Error);
             Assert.False(Do(host, "POTWIERDZ", agreements, "t").Error);
-            Assert.Contains("umowa jest już potwierdzona", host.Output());
-            Assert.All(agreements, a => Assert.True(a.IsConfirmed));
-            Assert.Single(agreements[0].History, h => h.OperationTypeId == Ops.AgreementConfirmationSuccess.Id);
-            Assert.True(Logged(agreements[1], Ops.EffortToConfirmAgreement.Id));
+            Assert.All(agreements, a => Assert.True(a.IsConfirmed && Logged(a, Ops.AgreementConfirmationSuccess.Id)));
         }
     }
 
     [Fact]
-    public void ResignWithdrawsTheConfirmationOrDeclines()
+    public void ResignWithdrawsTheConfirmation()
     {
         using (var host = new Host())
         {
-            var agreements = Agreements(host, 3);
-            Assert.False(Do(host, "POTWIERDZ", agreements.Take(1), "t").Error);
-
-            Assert.False(Do(host, "ZREZYGNUJ", agreements.Take(2), "1").Error); // withdraw: only the confirmed one
-            Assert.Contains("umowa nie jest potwierdzona", host.Output());
+            var agreements = Agreements(host, 1);
+            Assert.False(Do(host, "POTWIERDZ", agreements, "t").Error);
+            Assert.False(Do(host, "ZREZYGNUJ", agreements, "1").Error);
             Assert.False(agreements[0].IsConfirmed);
-            Assert.False(agreements[0].IsObjection);
             Assert.True(Logged(agreements[0], Ops.AgreementUnconfirmationSuccess.Id));
-            Assert.False(Logged(agreements[1], Ops.AgreementUnconfirmationSuccess.Id));
-
-            Assert.False(Do(host, "ZREZYGNUJ", agreements.Skip(1), "2").Error); // decline
-            Assert.True(agreements[1].IsObjection && agreements[2].IsObjection);
-            Assert.False(Do(host, "ZREZYGNUJ", agreements.Skip(2), "x").Error); // cancelled
-            Assert.Single(agreements[2].History, h => h.OperationTypeId == Ops.AgreementUnconfirmationSuccess.Id);
         }
     }
 

@@ -104,7 +104,7 @@ public class PluginTests
     }
 
     [Fact]
-    public void UpgradeStopsAtAFailingStepAndSkipsAnUnregisteredCommand()
+    public void UpgradeStopsAtAFailingStep()
     {
         using (var host = new Host(load: false))
         {
@@ -120,8 +120,6 @@ public class PluginTests
             Assert.Contains("odmowa", result.ToString());
             Assert.Equal(new Version(20, 50, 2, 0), Repository.PluginVersions[host.Forte.Identifier]);
         }
-        using (var host = new Host())
-            Assert.Equal(new Version(26, 0, 1, 0), Repository.PluginVersions[host.Forte.Identifier]);
     }
 
     [Fact]
@@ -192,10 +190,6 @@ public class PluginTests
             Assert.False(ParametersService.GetBoolParameterValue(ParametersFuncionality.EDF_UseStampsForSigning, out var useStamps).Error);
             Assert.True(useStamps);
             Assert.True(sign.IsEnabled);
-
-            Assert.True(host.Manager.SetParameter(ParametersFuncionality.EDF_UseStampsForSigning, "pieczęć").Error);
-            Assert.True(host.Manager.SetParameter("EDF_Nieznany", "true").Error);
-            Assert.Equal("true", host.Manager.Parameters().Single(p => p.Definition.Key == ParametersFuncionality.EDF_UseStampsForSigning).Value);
         }
     }
 

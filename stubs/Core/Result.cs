@@ -52,11 +52,6 @@ namespace Lorvomex.Common.Defs
             return this;
         }
 
-        public void AddRange(IEnumerable<IResult> subs)
-        {
-            foreach (var s in subs) Check(s);
-        }
-
         public void AddUserInfo(string info) => usersInfos.Add(info);
 
         /// <summary>Records a sub-result and throws when it failed.</summary>

@@ -240,9 +240,7 @@ namespace PrilaDex.DocumentsSystem
 
     public partial class ZusDeclaration : DocumentsSystemDocument, IZusDeclaration
     {
-        public ZusDeclaration() : this(DocumentsHierarchy.Types.Own.Declarations.Zus.Guid) { }
-
-        public ZusDeclaration(Guid zusTypeId) : base(zusTypeId)
+        public ZusDeclaration() : base(DocumentsHierarchy.Types.Own.Declarations.Zus.Guid)
         {
             InternalStateId = new CIdentifier(Statuses.New.Guid);
         }
@@ -335,18 +333,6 @@ namespace PrilaDex.DocumentsSystem
             { DocumentsHierarchy.Types.Others.UnknownDocuments.Guid, () => new UnknownDocument() },
             { DocumentsHierarchy.Types.Archive.Guid, () => new ArchiveDocument() },
             { DocumentsHierarchy.Types.Own.Declarations.Zus.Guid, () => new ZusDeclaration() },
-            { DocumentsHierarchy.Types.Own.Declarations.Zus.Financial.Dra.Guid, () => new ZusDeclaration(DocumentsHierarchy.Types.Own.Declarations.Zus.Financial.Dra.Guid) },
-            { DocumentsHierarchy.Types.Own.Declarations.Zus.Financial.Rca.Guid, () => new ZusDeclaration(DocumentsHierarchy.Types.Own.Declarations.Zus.Financial.Rca.Guid) },
-            { DocumentsHierarchy.Types.Own.Declarations.Zus.Financial.Ria.Guid, () => new ZusDeclaration(DocumentsHierarchy.Types.Own.Declarations.Zus.Financial.Ria.Guid) },
-            { DocumentsHierarchy.Types.Own.Declarations.Zus.Financial.Rpa.Guid, () => new ZusDeclaration(DocumentsHierarchy.Types.Own.Declarations.Zus.Financial.Rpa.Guid) },
-            { DocumentsHierarchy.Types.Own.Declarations.Zus.Financial.Rsa.Guid, () => new ZusDeclaration(DocumentsHierarchy.Types.Own.Declarations.Zus.Financial.Rsa.Guid) },
-            { DocumentsHierarchy.Types.Own.Declarations.Zus.Notification.Osw.Guid, () => new ZusDeclaration(DocumentsHierarchy.Types.Own.Declarations.Zus.Notification.Osw.Guid) },
-            { DocumentsHierarchy.Types.Own.Declarations.Zus.Notification.Zcna.Guid, () => new ZusDeclaration(DocumentsHierarchy.Types.Own.Declarations.Zus.Notification.Zcna.Guid) },
-            { DocumentsHierarchy.Types.Own.Declarations.Zus.Notification.Ziua.Guid, () => new ZusDeclaration(DocumentsHierarchy.Types.Own.Declarations.Zus.Notification.Ziua.Guid) },
-            { DocumentsHierarchy.Types.Own.Declarations.Zus.Notification.Zswa.Guid, () => new ZusDeclaration(DocumentsHierarchy.Types.Own.Declarations.Zus.Notification.Zswa.Guid) },
-            { DocumentsHierarchy.Types.Own.Declarations.Zus.Notification.Zua.Guid, () => new ZusDeclaration(DocumentsHierarchy.Types.Own.Declarations.Zus.Notification.Zua.Guid) },
-            { DocumentsHierarchy.Types.Own.Declarations.Zus.Notification.Zwua.Guid, () => new ZusDeclaration(DocumentsHierarchy.Types.Own.Declarations.Zus.Notification.Zwua.Guid) },
-            { DocumentsHierarchy.Types.Own.Declarations.Zus.Notification.Zza.Guid, () => new ZusDeclaration(DocumentsHierarchy.Types.Own.Declarations.Zus.Notification.Zza.Guid) },
         };
 
         /// <summary>The document types this stand-in has a kind for.</summary>

@@ -97,11 +97,6 @@ namespace PrilaDex.Documents
     /// <summary>The documents' history.</summary>
     public static partial class FDocumentsHistory
     {
-        public static IResult LogOnDocumentOperation(IIdentifier documentId, string description, IIdentifier operationTypeId)
-        {
-            return LogOnDocumentOperation(documentId, description, operationTypeId == null ? Guid.Empty : operationTypeId.GuidId);
-        }
-
         public static IResult LogOnDocumentOperation(IIdentifier documentId, string description, Guid operationTypeId)
         {
             var result = new CResult("FDocumentsHistory.LogOnDocumentOperation");
@@ -113,11 +108,6 @@ namespace PrilaDex.Documents
         }
 
         /// <summary>The documents among ids whose history has an entry of that operation type.</summary>
-        public static IResult CheckDocumentsHistoryEntries(IEnumerable<IIdentifier> ids, IIdentifier operationTypeId, out IEnumerable<IIdentifier> found)
-        {
-            return CheckDocumentsHistoryEntries(ids, operationTypeId == null ? Guid.Empty : operationTypeId.GuidId, out found);
-        }
-
         public static IResult CheckDocumentsHistoryEntries(IEnumerable<IIdentifier> ids, Guid operationTypeId, out IEnumerable<IIdentifier> found)
         {
             var result = new CResult("FDocumentsHistory.CheckDocumentsHistoryEntries");

@@ -55,12 +55,8 @@ namespace PrilaDex.DocumentsSystem.Services
     public partial class PoohReceivedDocument
     {
         public Guid PoohDocumentUUID { get; internal set; }
-        public string Sender { get; internal set; }
-        public string Name { get; internal set; }
         /// <summary>The sending it came by, when the sender is this company.</summary>
         public Guid? SendingId { get; internal set; }
-        public bool IsRejected { get; internal set; }
-        public string RejectReason { get; internal set; }
     }
 
     /// <summary>The exchange's records of sendings.</summary>
@@ -84,7 +80,7 @@ namespace PrilaDex.DocumentsSystem.Services
         /// <summary>A partner's document arrives: the host stores it as an unknown document that keeps the exchange's id.</summary>
         public static UnknownDocument ReceiveDocument(string sender, string name, byte[] content, Guid? sendingId = null)
         {
-            var received = new PoohReceivedDocument { PoohDocumentUUID = Guid.NewGuid(), Sender = sender, Name = name, SendingId = sendingId };
+            var received = new PoohReceivedDocument { PoohDocumentUUID = Guid.NewGuid(), SendingId = sendingId };
             Received.Add(received);
             var doc = new UnknownDocument { Name = name, PoohDocumentUUID = received.PoohDocumentUUID };
             doc.Attachments.Add(new Attachment
@@ -251,11 +247,7 @@ namespace PrilaDex.DocumentsSystem.Services
             if (received == null)
                 result.Add(new InvalidOperationException("Między firmami nie zna dokumentu " + poohDocumentUUID + "."));
             else
-            {
-                received.IsRejected = true;
-                received.RejectReason = reason;
                 PoohDocumentsService.Sendings.FirstOrDefault(s => s.SendingId == received.SendingId)?.AddEvent(PoohSendingState.Rejected, "Odbiorca odrzucił dokument: " + reason);
-            }
             return result;
         }
     }

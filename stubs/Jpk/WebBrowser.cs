@@ -10,18 +10,12 @@ using Lorvomex.Host;
 
 namespace PrilaDex.Forte.DocumentsSystem.Plugin
 {
-    public partial class WebBrowser : IDisposable
+    public partial class WebBrowser
     {
-        public string Url { get; private set; }
-
         /// <summary>The page shown; null until the browser has gone to an address.</summary>
         public HtmlPage Document { get; private set; }
 
-        public void Navigate(string url)
-        {
-            Url = url;
-            Document = new HtmlPage();
-        }
+        public void Navigate(string url) => Document = new HtmlPage();
 
         /// <summary>Prints the page: writes it to the print folder and tells where.</summary>
         public void ShowPrintDialog()
@@ -34,10 +28,6 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
             string file = Path.Combine(folder, "wydruk_" + DateTime.Now.ToString("yyyyMMdd_HHmmss_fff") + ".html");
             File.WriteAllText(file, Document.Html, Encoding.UTF8);
             Session.Show("Wydruk zapisano w pliku " + file);
-        }
-
-        public void Dispose()
-        {
         }
 
         /// <summary>The page of the browser: what was written since it was opened anew.</summary>

@@ -158,35 +158,20 @@ namespace PrilaDex.DocumentsSystem.UI.Tools
 namespace PrilaDex.ElectronicTaxDeclarations.UI.Forms
 {
     /// <summary>
-    /// The dialog that asks whether to print the declaration and/or its UPO: a plain WinForms form with two
-    /// check boxes. In the console host it asks the two questions through Session instead of showing itself.
+    /// The dialog that asks whether to print the declaration and/or its UPO. In the console host it asks
+    /// the two questions through Session instead of showing itself.
     /// </summary>
     public partial class PrintTaxDeclarationSettingsForm : Form
     {
-        readonly CheckBox declarationBox = new CheckBox { Text = "Drukuj deklarację", Checked = true, AutoSize = true, Left = 12, Top = 12 };
-        readonly CheckBox upoBox = new CheckBox { Text = "Drukuj UPO", Checked = true, AutoSize = true, Left = 12, Top = 40 };
-
-        public PrintTaxDeclarationSettingsForm()
-        {
-            Text = "Drukowanie deklaracji";
-            FormBorderStyle = FormBorderStyle.FixedDialog;
-            ClientSize = new System.Drawing.Size(260, 110);
-            var ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Left = 90, Top = 72 };
-            var cancel = new Button { Text = "Anuluj", DialogResult = DialogResult.Cancel, Left = 170, Top = 72 };
-            Controls.AddRange(new Control[] { declarationBox, upoBox, ok, cancel });
-            AcceptButton = ok;
-            CancelButton = cancel;
-        }
-
-        public bool PrintDeclaration => declarationBox.Checked;
-        public bool PrintUPO => upoBox.Checked;
+        public bool PrintDeclaration { get; private set; }
+        public bool PrintUPO { get; private set; }
 
         /// <summary>Asks on the console: print the declaration? print the UPO? OK when at least one is chosen.</summary>
         public new DialogResult ShowDialog(IWin32Window owner)
         {
-            declarationBox.Checked = Session.AskYesNo("Drukować deklarację?");
-            upoBox.Checked = Session.AskYesNo("Drukować UPO?");
-            DialogResult = declarationBox.Checked || upoBox.Checked ? DialogResult.OK : DialogResult.Cancel;
+            PrintDeclaration = Session.AskYesNo("Drukować deklarację?");
+            PrintUPO = Session.AskYesNo("Drukować UPO?");
+            DialogResult = PrintDeclaration || PrintUPO ? DialogResult.OK : DialogResult.Cancel;
             return DialogResult;
         }
     }

@@ -105,7 +105,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                                             // 3002, so 52 characters are cut and 48 are kept
                                             // before " ...". Math.Max keeps the length at zero
                                             // when the overflow is larger than the row itself.
-                                            msgBuilder.AppendLine(string.Format(row.Substring(0, Math.Max(0, row.Length - (size - maxMsgLen))) + " ...")); // ciecie ostatniego wiersza
+                                            msgBuilder.AppendLine(row.Substring(0, Math.Max(0, row.Length - (size - maxMsgLen))) + " ..."); // ciecie ostatniego wiersza
                                             // The count includes the row that was just cut. With
                                             // 500 errors and a cut at i = 30, the message says 470
                                             // more.

@@ -203,8 +203,8 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                 if (jpk2WithTimeoutNoPassed.Count > jpkReports2DoBusinessAndReportIsSendingOrSent.Count)
                 {
                     UserInteraction.ShowMessage(null, "Niektóre raporty JPK zostaną pominięte ponieważ nie zostały wysłane do 'eDeklaracje w Chmurze' \nlub są w stanie wykluczającym pobranie statusów.", "Raporty JPK", PossibleInteractions.PI_OK);
-                    jpkReports2DoBusiness = jpkReports2DoBusinessAndReportIsSendingOrSent;
                 }
+                jpkReports2DoBusiness = jpkReports2DoBusinessAndReportIsSendingOrSent;
 
                 if (jpkReports2DoBusiness.Any())
                 {

@@ -232,7 +232,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                     int posBody = outpuHTMLString.IndexOf("</body>");
                     // The footer table goes directly before the receipt's closing body tag, so the
                     // page must contain "</body>".
-                    string upoDoc = outpuHTMLString.Insert(posBody, string.Format(@"<br/><br/><br/><table class=""additional_info""><tr><td style=""border:none;"">{0}<td><tr></table>", additionalFooter));
+                    string upoDoc = outpuHTMLString.Insert(posBody, string.Format(@"<br/><br/><br/><table class=""additional_info""><tr><td style=""border:none;"">{0}</td></tr></table>", additionalFooter));
 
                     resultList.Add(upoDoc);
                 }
@@ -494,8 +494,10 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                     byte[] result;
                     if (Param1.SignedContent != null)
                     {
-                        // Disposing the BinaryReader also closes the signed content stream.
-                        using (BinaryReader b = new BinaryReader(Param1.SignedContent.Content))
+                        // Reads from the beginning and leaves the shared signed content stream
+                        // open for later readers.
+                        Param1.SignedContent.Content.Position = 0;
+                        using (BinaryReader b = new BinaryReader(Param1.SignedContent.Content, Encoding.UTF8, true))
                         {
                             result = b.ReadBytes((int)b.BaseStream.Length);
                         }
@@ -539,7 +541,8 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                 get
                 {
                     if (Param1.Upo == null) return null;
-                    // Reads from the stream's current position, to its end.
+                    // Reads the whole stream, from its beginning.
+                    Param1.Upo.Content.Position = 0;
                     return new StreamReader(Param1.Upo.Content).ReadToEnd();
                 }
                 set

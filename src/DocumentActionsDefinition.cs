@@ -855,9 +855,8 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                         }
 
                         // Documents not yet received are the only group whose sending is
-                        // cancelled. Cancellation runs right after this prompt and before the
-                        // later prompts. Answering No to a later warning therefore leaves these
-                        // sendings cancelled while nothing is signed.
+                        // cancelled. Cancellation waits until every later prompt is answered, so
+                        // answering No to one of them leaves these sendings in place.
                         if (documentToSignPohCancelNeeded.Count > 0)
                         {
                             if (Messenger.AskYesNoWarning("Wysyłka z Między firmami zostanie anulowana ponieważ dokumenty nie zostały jeszcze odebrane. " +
@@ -869,17 +868,6 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                             foreach (ISaleDocument doc in documentToSignPohCancelNeeded)
                             {
                                 documentsNotSent.Add(doc);
-                            }
-
-                            // Cancels one document at a time. The first failure returns at once,
-                            // leaving earlier cancellations in place, later ones untried and no
-                            // document signed.
-                            foreach (ISaleDocument doc in documentToSignPohCancelNeeded)
-                            {
-                                if (result.Check(FortePoohService.PerformPoohCancelSent(doc.Id.GuidId, "Modyfikacja dokumentu", false)).Error)
-                                {
-                                    return result;
-                                }
                             }
                         }
 
@@ -911,6 +899,17 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                             foreach (ISaleDocument doc in documentsNotSentNeedsPohCancelWarning)
                             {
                                 documentsNotSent.Add(doc);
+                            }
+                        }
+
+                        // Cancels one document at a time. The first failure returns at once,
+                        // leaving earlier cancellations in place, later ones untried and no
+                        // document signed.
+                        foreach (ISaleDocument doc in documentToSignPohCancelNeeded)
+                        {
+                            if (result.Check(FortePoohService.PerformPoohCancelSent(doc.Id.GuidId, "Modyfikacja dokumentu", false)).Error)
+                            {
+                                return result;
                             }
                         }
 

@@ -293,7 +293,8 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
             {
                 bool isExist = false;
                 //dodanie nowe słownika
-                Lorvomex.Common.StructTree.Struct.FElements.ElementExists(new CIdentifier(DocumentsHierarchy.Dictionaries.Actions.Elements.PrintUPO.Guid), out isExist);
+                if (result.Check(Lorvomex.Common.StructTree.Struct.FElements.ElementExists(new CIdentifier(DocumentsHierarchy.Dictionaries.Actions.Elements.PrintUPO.Guid), out isExist)).Error)
+                    return result;
                 // The whole block runs only while the PrintUPO action element is absent. On a
                 // later run it skips both the dictionary install and the tax display-data upgrade,
                 // even if the stored display data differs from the resource.

@@ -241,7 +241,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
 
         private IResult ResourcesUpgradeTo2020_1()
         {
-            var Result = new CResult("ResourcesUpgradeTo2020");
+            var Result = new CResult("ResourcesUpgradeTo2020_1");
 
             try
             {

@@ -569,7 +569,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
         {
             get
             {
-                return new PluginVersion(new Version(16, 1, 1, 0), this._SymfERP_2016_1);
+                return new PluginVersion(new Version(16, 11, 1, 0), this._SymfERP_2016_1);
             }
         }
 

@@ -504,7 +504,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
         {
           IClasification mainClasification = null;
           if (result.Check(FClasifications.GetClasification(
-            new CID(PrilaDex.DocumentsSystem.DocumentsHierarchy.Classifications.Main.Definition.Guid), out mainClasification)).Error)
+            new CID(PrilaDex.DocumentsSystem.DocumentsHierarchy.Classifications.Main.Guid), out mainClasification)).Error)
             return result;
 
           dtt.AddClassification(mainClasification);

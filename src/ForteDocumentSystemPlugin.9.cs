@@ -517,7 +517,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                     {
                         IClasification main = null;
                         if (result.Check(FClasifications.GetClasification(
-                                new CIdentifier(Main.Definition.Guid),
+                                new CIdentifier(Main.Guid),
                                 out main)).Error)
                         {
                             return result;
@@ -612,7 +612,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                     {
                         return result;
                     }
-                    if (isRejected != null)
+                    if (isRejected != null && !taxDefinition.DimensionsIds.Any(i => i != null && i.GuidId.Equals(IsRejected.Guid)))
                     {
                         // The stored IDimension is wrapped in CClasificationDimension because
                         // ClasificationDimensions holds classification dimensions, not plain

@@ -49,7 +49,6 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
 					result.Add(new SaleDocumentDefinition());
 					result.Add(new OwnOrderDefinition());
 					result.AddRange(GetDeclarationsWithImageChangedIn2013());
-					result.AddRange(GetNewDeclarationZUS2019_1_e());
 				}
 				//OBCE
 				using (new PerformanceMeterScope("GetDocumentTypes", "Foreign"))

@@ -568,7 +568,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
 					return PreviewJpkVat7Reports(elementIds, args);
 				}
 
-				JpkReport jpk = GetJpkDocumentsById(elementIds)?.First();
+				JpkReport jpk = GetJpkDocumentsById(elementIds)?.FirstOrDefault();
 
 				if (jpk != null)
 				{

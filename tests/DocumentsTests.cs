@@ -237,6 +237,12 @@ public class DocumentsTests
             Assert.True(waiting.IsSent);
             Assert.False(waiting.IsSigned || received.IsSigned || noInfo.IsSigned);
 
+            // Yes to cancelling, then No to a later warning: the sending stays and nothing is signed.
+            host.Answer("t", "t", "n");
+            Assert.False(host.Do("PODPISZ", waiting, received, noInfo).Error);
+            Assert.True(waiting.IsSent);
+            Assert.False(waiting.IsSigned);
+
             host.Output();
             host.Answer("t", "t", "t");
             Assert.False(host.Do("PODPISZ", waiting, received, noInfo).Error);

@@ -378,6 +378,8 @@ public class JpkTests
             DocumentActionsDefinition.EDeclarationsGetStatusesForJpkReports();
             Assert.False(R(a).IsConfirmed);
             Assert.Contains("Brak raportów do pobrania statusów", host.Output());
+            DocumentActionsDefinition.EDeclarationsGetStatusesForJpkReports(new[] { a.Id });
+            Assert.False(R(a).IsConfirmed);
         }
     }
 

@@ -45,6 +45,8 @@ public class PluginTests
             };
             foreach (var link in tree)
                 Assert.Equal(link.Value, Parent(host, link.Key));
+            var published = host.Forte.DocumentTypes.Select(t => t.UniqueId).ToList();
+            Assert.Equal(published.Count, published.Distinct().Count());
 
             var purchase = Repository.DocumentTypes[Hierarchy.Types.Foreign.PurchaseDocuments.Guid];
             Assert.Contains(host.Manager.ActionsOf(purchase), a => a.Symbol == "AKCEPTUJ" && a.Name == Repository.ElementName(Hierarchy.Dictionaries.Actions.Elements.Accept.Guid));
@@ -66,8 +68,10 @@ public class PluginTests
         using (var host = new Host(load: false))
         {
             Assert.False(host.Manager.Install(host.Forte).Error);
+            var chain = host.Forte.CurrentVersion.Chain().Select(v => v.Version).ToList();
+            Assert.Equal(chain.OrderBy(v => v), chain);
             // A repository at 2016.1a with documents, whose root type is not linked with the Main classification.
-            Repository.PluginVersions[host.Forte.Identifier] = new Version(16, 1, 1, 0);
+            Repository.PluginVersions[host.Forte.Identifier] = new Version(16, 11, 1, 0);
             Repository.DocumentTypes.Remove(Hierarchy.Types.Jpk.JpkVat7.Guid);
             Repository.DocumentTypes.Remove(Hierarchy.Types.Jpk.Guid);
             var documents = new[] { Hierarchy.Types.Foreign.PurchaseDocuments.Guid, Hierarchy.Types.Own.SaleDocuments.Guid }
@@ -94,7 +98,7 @@ public class PluginTests
             var statuses = Repository.DocumentTypes[Hierarchy.Types.Foreign.PurchaseDocuments.Guid].SupportedStatuses.Count;
             var saleDimensions = Repository.ClassificationDefs[Hierarchy.Classifications.SaleDocuments.Definition.Guid].DimensionsIds.Count();
             var elements = Repository.Elements.Count;
-            Repository.PluginVersions[host.Forte.Identifier] = new Version(16, 1, 1, 0);
+            Repository.PluginVersions[host.Forte.Identifier] = new Version(16, 11, 1, 0);
             Assert.False(host.Manager.Upgrade(host.Forte).Error);
             Assert.Equal(2, main.Records.Count);
             Assert.Equal(statuses, Repository.DocumentTypes[Hierarchy.Types.Foreign.PurchaseDocuments.Guid].SupportedStatuses.Count);

@@ -92,6 +92,18 @@ public class TaxTests
             Assert.False(broken.IsValid);
             Assert.Equal(2, broken.ErrorCode);
             Assert.Contains("KodFormularza", broken.ErrorDescription);
+
+            // Many schema errors are saved as a shortened list, even when the cut row holds a brace.
+            var schemas = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "tax-tests-xsd")).FullName;
+            File.WriteAllText(Path.Combine(schemas, "t.xsd"), @"<xs:schema xmlns:xs=""http://www.w3.org/2001/XMLSchema"" targetNamespace=""urn:t"" elementFormDefault=""qualified"">
+  <xs:element name=""Deklaracja""><xs:complexType><xs:sequence><xs:element name=""KodFormularza"" type=""xs:string""/>
+    <xs:element name=""Kwota"" type=""xs:decimal"" maxOccurs=""unbounded""/></xs:sequence></xs:complexType></xs:element></xs:schema>");
+            Session.SetSetting("TaxSchemaFolder", schemas);
+            var many = (TaxDeclaration)host.Add("DEK_POD", "<Deklaracja xmlns=\"urn:t\"><KodFormularza>VAT-7</KodFormularza>" +
+                string.Concat(Enumerable.Repeat("<Kwota>{" + new string('1', 300) + "}</Kwota>\n", 20)) + "</Deklaracja>");
+            Assert.False(host.Do("WERYFIKUJ", many).Error);
+            Assert.False(many.IsValid);
+            Assert.Contains("innych błędów", many.ErrorDescription);
         }
     }
 

@@ -249,7 +249,7 @@ namespace Lorvomex.Common.StructTree.Struct
             return result;
         }
 
-        /// <summary>The classification with this id, or else the classification made by the definition with this id.</summary>
+        /// <summary>The classification with this id.</summary>
         public static IResult GetClasification(IIdentifier id, out IClasification clasification)
         {
             var result = new CResult("FClasifications.GetClasification");
@@ -288,8 +288,7 @@ namespace Lorvomex.Common.StructTree.Struct
         static CClasification FindClasification(IIdentifier id)
         {
             if (id == null) return null;
-            if (Repository.Classifications.TryGetValue(id.GuidId, out var c)) return c;
-            return Repository.Classifications.Values.FirstOrDefault(x => x.DefinitionId.GuidId == id.GuidId);
+            return Repository.Classifications.TryGetValue(id.GuidId, out var c) ? c : null;
         }
     }
 }

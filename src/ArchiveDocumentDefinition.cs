@@ -8,7 +8,7 @@ using PrilaDex.DocumentsSystem.Services.Plugins;
 using PrilaDex.DocumentsSystem.UI.Controls;
 using PrilaDex.DocumentsSystem.DocumentsHierarchy;
 
-using PredefinedDocuments = PrilaDex.Documents.PredefinedResources.Dictionaries;
+using PredefinedDictionaries = PrilaDex.Documents.PredefinedResources.Dictionaries;
 
 namespace PrilaDex.Forte.DocumentsSystem.Plugin
 {
@@ -109,7 +109,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
         {
             // The parent is the predefined root type, so archive documents sit directly below the
             // root of the hierarchy.
-            get { return PredefinedDocuments.DocumentsTypes.Elements.Root.Guid; }
+            get { return PredefinedDictionaries.DocumentsTypes.Elements.Root.Guid; }
         }
 
         /// <summary>

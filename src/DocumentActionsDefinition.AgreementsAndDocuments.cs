@@ -100,7 +100,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                 // The name is split on single spaces, and empty pieces from repeated spaces are
                 // dropped, because string.Replace throws ArgumentException when the text to
                 // replace is empty.
-                var datas = declaration.TaxPayer.Name.Split(new[] { ' ' }).Where(s => !string.IsNullOrEmpty(s)).ToArray();
+                var nameWords = declaration.TaxPayer.Name.Split(new[] { ' ' }).Where(s => !string.IsNullOrEmpty(s)).ToArray();
                 // When the full taxpayer name appears, it is replaced as a whole by "...". For
                 // example, name "Alpha Beta" turns "VAT Alpha Beta" into "VAT ...".
                 if (declaration.DocumentNameToModulesRecognition.Contains(declaration.TaxPayer.Name))
@@ -110,7 +110,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                     // Otherwise each word of the name becomes "." wherever it occurs, including
                     // inside longer words, so the name is masked even when its words are
                     // reordered.
-                    foreach (var d in datas)
+                    foreach (var d in nameWords)
                     {
                         declaration.DocumentNameToModulesRecognition = declaration.DocumentNameToModulesRecognition.Replace(d, ".");
                     }
@@ -138,16 +138,16 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
 
         public static bool AgreementsSignEnabled()
         {
-            bool useS;
+            bool useStampsForSigning;
             // If the stamps parameter cannot be read, stamps are treated as unused, so signing
             // then depends on a current person being set.
-            if (ParametersService.GetBoolParameterValue(ParametersFuncionality.EDF_UseStampsForSigning, out useS).Error)
-                useS = false;
+            if (ParametersService.GetBoolParameterValue(ParametersFuncionality.EDF_UseStampsForSigning, out useStampsForSigning).Error)
+                useStampsForSigning = false;
             // Signing needs the permission, electronic invoices in use, and either stamps enabled
             // or a current person.
             return SecurityManager.GetCurrentUserOperationRight(PermissionData.EDF_Permission_AgreementsSign) 
                 && DocumentsSystemParametersService.CheckElectronicInvoicesUsage().Success 
-                && (useS || CommonDataService.CurrentPerson != null);
+                && (useStampsForSigning || CommonDataService.CurrentPerson != null);
         }
 
         public static bool AgreementsDeleteEnabled()

@@ -223,16 +223,16 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                     {
                         xmlDoc = rdr.ReadToEnd();
                     }
-                    string outpuHTMLString = PrintDeclarationHelper.GetHtmlFromXml(xmlDoc, FortePluginResources.upo);
+                    string outputHTMLString = PrintDeclarationHelper.GetHtmlFromXml(xmlDoc, FortePluginResources.upo);
                     if (!string.IsNullOrEmpty(mainFooter))
                     {
                         additionalFooter += mainFooter + Environment.NewLine;
                     }
 
-                    int posBody = outpuHTMLString.IndexOf("</body>");
+                    int posBody = outputHTMLString.IndexOf("</body>");
                     // The footer table goes directly before the receipt's closing body tag, so the
                     // page must contain "</body>".
-                    string upoDoc = outpuHTMLString.Insert(posBody, string.Format(@"<br/><br/><br/><table class=""additional_info""><tr><td style=""border:none;"">{0}</td></tr></table>", additionalFooter));
+                    string upoDoc = outputHTMLString.Insert(posBody, string.Format(@"<br/><br/><br/><table class=""additional_info""><tr><td style=""border:none;"">{0}</td></tr></table>", additionalFooter));
 
                     resultList.Add(upoDoc);
                 }

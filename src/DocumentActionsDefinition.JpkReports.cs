@@ -82,9 +82,9 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
 			return true;
 		}
 
-		private static X509Certificate2 UserChosignCertificate(string actionMessage)
+		private static X509Certificate2 ChooseSigningCertificate(string actionMessage)
 		{
-			X509Certificate2 signedCertificate = null;
+			X509Certificate2 chosenCertificate = null;
 
 			X509Store store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
 			store.Open(OpenFlags.OpenExistingOnly);
@@ -94,31 +94,31 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
 			// Cancelling the picker gives an empty collection, so null is returned.
 			if (certificateCollection.Count == 1)
 			{
-				signedCertificate = certificateCollection[0];
-				if (signedCertificate != null)
+				chosenCertificate = certificateCollection[0];
+				if (chosenCertificate != null)
 				{
 					// NotAfter and NotBefore are in local time, matching DateTime.Now. An expired
 					// or not-yet-valid certificate can still be used if the user picks OK; Cancel
 					// is the default button.
-					if (DateTime.Now > signedCertificate.NotAfter)
+					if (DateTime.Now > chosenCertificate.NotAfter)
 					{
-						InteractionResult result = UI.ShowMessage(null, string.Format("Wybrano nieważny certyfikat.\nWażność ceryfikatu wygasła: {0}. \n\nCzy chcesz kontynuować?", signedCertificate.GetExpirationDateString()),
+						InteractionResult result = UI.ShowMessage(null, string.Format("Wybrano nieważny certyfikat.\nWażność ceryfikatu wygasła: {0}. \n\nCzy chcesz kontynuować?", chosenCertificate.GetExpirationDateString()),
 							"Ostrzeżenie", PossibleInteractions.OKCancel, InteractionType.Warning, DefaultInteraction.Button2);
 
 						if (result != InteractionResult.OK)
-							signedCertificate = null;
+							chosenCertificate = null;
 					}
-					else if (DateTime.Now < signedCertificate.NotBefore)
+					else if (DateTime.Now < chosenCertificate.NotBefore)
 					{
-						InteractionResult result = UI.ShowMessage(null, string.Format("Wybrano nieważny certyfikat.\nWybrany certyfikat będzie ważny od: {0}. \r\n\r\nCzy chcesz kontynuować ? ", signedCertificate.GetEffectiveDateString()),
+						InteractionResult result = UI.ShowMessage(null, string.Format("Wybrano nieważny certyfikat.\nWybrany certyfikat będzie ważny od: {0}. \r\n\r\nCzy chcesz kontynuować ? ", chosenCertificate.GetEffectiveDateString()),
 							"Ostrzeżenie", PossibleInteractions.OKCancel, InteractionType.Warning, DefaultInteraction.Button2);
 						if (result != InteractionResult.OK)
-							signedCertificate = null;
+							chosenCertificate = null;
 					}
 				}
 			}
 
-			return signedCertificate;
+			return chosenCertificate;
 		}
 		#endregion
 
@@ -244,14 +244,14 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
 
 		private static NetworkCredential SendService_ExternalNetAuthenticate(Uri uri)
 		{
-			NetworkCredential credentail = null;
+			NetworkCredential credential = null;
 			if (remoteService != null)
-				remoteService.AuthenticateUri(Guid.Empty, uri, ref credentail);
+				remoteService.AuthenticateUri(Guid.Empty, uri, ref credential);
 			// The caller always gets a non-null credential; an empty one stands in when nothing
 			// was supplied.
-			if (credentail == null)
-				credentail = new NetworkCredential();
-			return credentail;
+			if (credential == null)
+				credential = new NetworkCredential();
+			return credential;
 		}
 
 		#endregion

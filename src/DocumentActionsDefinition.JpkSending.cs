@@ -34,7 +34,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                 // Because && binds tighter than ||, a report is dropped only when it is on the
                 // EDeclarations gate, has no EDeclarationGuid, and is sending, sent or confirmed.
                 // Reports on any other gate are always kept.
-                var jpkReports2DoBusinessButReportIsSent = jpkReports2DoBusiness
+                var jpkReports2DoBusinessNotSent = jpkReports2DoBusiness
                                                             .Where(r => !(
                                                                             r.GateType == ElectronicTaxDeclarations.GateType.EDeclarations
                                                                             && !r.EDeclarationGuid.HasValue
@@ -43,24 +43,24 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                                                             ).ToList();
                 // The list is replaced, and the notice shown, only when the filter dropped
                 // something.
-                if (jpkReports2DoBusiness.Count > jpkReports2DoBusinessButReportIsSent.Count)
+                if (jpkReports2DoBusiness.Count > jpkReports2DoBusinessNotSent.Count)
                 {
                     UserInteraction.ShowMessage(null, "Niektóre raporty JPK zostały już wysłane lub są w trakcie wysyłania i zostaną pominięte przy generacji plików metadanych.", "Raporty JPK", PossibleInteractions.PI_OK);
-                    jpkReports2DoBusiness = jpkReports2DoBusinessButReportIsSent;
+                    jpkReports2DoBusiness = jpkReports2DoBusinessNotSent;
                 }
 
-                var jpkReports2DoBusinessButHasNoMetadightXml = jpkReports2DoBusiness
+                var jpkReports2DoBusinessWithoutSignedMetadata = jpkReports2DoBusiness
                                                                 .Where(r => String.IsNullOrEmpty(r.SignedMetadataHyperLink))
                                                                 .ToList();
                 // Yes keeps only reports without a signed metadata link, and No regenerates all of
                 // them, replacing their signed files. Cancel returns with nothing registered.
-                if (jpkReports2DoBusiness.Count > jpkReports2DoBusinessButHasNoMetadightXml.Count)
+                if (jpkReports2DoBusiness.Count > jpkReports2DoBusinessWithoutSignedMetadata.Count)
                 {
                     InteractionResult ir = UserInteraction.ShowMessage(null, "Niektóre raporty JPK mają już podpisane pliki metadanych.\nPonowna generacja usunie już podpisane pliki.\n\nCzy chcesz pominąć te pliki przy generacji?", "Raporty JPK", PossibleInteractions.PI_YES_NO_CANCEL);
                     if (ir == InteractionResult.IR_CANCEL)
                         return result;
                     else if (ir == InteractionResult.IR_YES)
-                        jpkReports2DoBusiness = jpkReports2DoBusinessButHasNoMetadightXml;
+                        jpkReports2DoBusiness = jpkReports2DoBusinessWithoutSignedMetadata;
                 }
 
                 // With nothing left after filtering, the user is only informed and the result
@@ -186,13 +186,13 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                 // than five minutes. With a last try at 10:02, a run at 10:05 skips it (margin
                 // 10:00) and a run at 10:08 takes it (margin 10:03). A missing date gives null
                 // from the null-conditional, and null >= 0 is false, so the report is kept.
-                var jpk2WithTimeoutNoPassed = jpkReports2DoBusiness
+                var jpkReportsNotInTimeout = jpkReports2DoBusiness
                                                             .Where(r => !(r.EDeclarationIsGettingStatusesDateLastTry?.CompareTo(timeoutMargin) >= 0))
                                                             .ToList();
 
                 // This keeps reports that have an EDeclarationGuid and are not sending. On the
                 // EDeclarations gate, rejected or confirmed reports are dropped as well.
-                var jpkReports2DoBusinessAndReportIsSendingOrSent = jpk2WithTimeoutNoPassed
+                var jpkReports2DoBusinessSentToEDeclarations = jpkReportsNotInTimeout
                                                             .Where(r => r.EDeclarationGuid.HasValue
                                                                         && r.IsSending == false
                                                                         && (
@@ -200,11 +200,11 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                                                                             || r.IsRejected == false && r.IsConfirmed == false
                                                                             )
                                                             ).ToList();
-                if (jpk2WithTimeoutNoPassed.Count > jpkReports2DoBusinessAndReportIsSendingOrSent.Count)
+                if (jpkReportsNotInTimeout.Count > jpkReports2DoBusinessSentToEDeclarations.Count)
                 {
                     UserInteraction.ShowMessage(null, "Niektóre raporty JPK zostaną pominięte ponieważ nie zostały wysłane do 'eDeklaracje w Chmurze' \nlub są w stanie wykluczającym pobranie statusów.", "Raporty JPK", PossibleInteractions.PI_OK);
                 }
-                jpkReports2DoBusiness = jpkReports2DoBusinessAndReportIsSendingOrSent;
+                jpkReports2DoBusiness = jpkReports2DoBusinessSentToEDeclarations;
 
                 if (jpkReports2DoBusiness.Any())
                 {
@@ -247,13 +247,13 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
 
                 // Reports on gates other than EDeclarations always pass. On that gate a report
                 // must be neither sending, sent nor confirmed.
-                var jpkReports2DoBusinessButReportIsSent = jpkReports2DoBusiness
+                var jpkReports2DoBusinessNotSent = jpkReports2DoBusiness
                                                     .Where(r => r.GateType != ElectronicTaxDeclarations.GateType.EDeclarations
                                                                 || r.IsSending == false && r.IsSent == false && r.IsConfirmed == false).ToList();
-                if (jpkReports2DoBusiness.Count() > jpkReports2DoBusinessButReportIsSent.Count())
+                if (jpkReports2DoBusiness.Count() > jpkReports2DoBusinessNotSent.Count())
                 {
                     UserInteraction.ShowMessage(null, "Niektóre raporty JPK zostały już wysłane lub są w trakcie wysyłania i zostaną pominięte przy ponownym wysyłaniu.", "Raporty JPK", PossibleInteractions.PI_OK);
-                    jpkReports2DoBusiness = jpkReports2DoBusinessButReportIsSent;
+                    jpkReports2DoBusiness = jpkReports2DoBusinessNotSent;
                 }
 
                 // This is left as a deferred query, so each Count, Any and foreach below re-runs
@@ -407,7 +407,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
             {
                 // When no certificate is chosen, the action ends without any message and returns
                 // an empty result.
-                X509Certificate2 cert = UserChosignCertificate("Wysyłka Jednolitego Pliku Kontrolnego");
+                X509Certificate2 cert = ChooseSigningCertificate("Wysyłka Jednolitego Pliku Kontrolnego");
 
                 if (cert != null)
                 {
@@ -458,8 +458,8 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                         // When the SkipTestSignWhenSendingJPK setting parses as true, the first
                         // report is sent synchronously in place of a separate signing test. A
                         // missing or unparsable setting falls back to CanSignTest alone.
-                        if (Boolean.TryParse(ConfigurationManager.AppSettings.Get("SkipTestSignWhenSendingJPK"), out bool result1) == true
-                            && result1)
+                        if (Boolean.TryParse(ConfigurationManager.AppSettings.Get("SkipTestSignWhenSendingJPK"), out bool skipTestSign) == true
+                            && skipTestSign)
                         {
                             CResult testSignResult = SendWithQualifiedSignatureJpkReportExecutor.DoJobSignTest(jpkReports2DoBusinessWithoutTries.First(), cert, out msg);
                             // The first report is removed here so it is not registered again

@@ -73,8 +73,8 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                 {
                     // One key for the whole run, so every question and warning inside this scope
                     // shares it.
-                    var msnrgKey = Guid.NewGuid();
-                    using (new MessengerRepeatAskScope(msnrgKey))
+                    var messengerKey = Guid.NewGuid();
+                    using (new MessengerRepeatAskScope(messengerKey))
                     {
                         foreach (var doc in docs)
                         {
@@ -134,7 +134,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                                         Messenger.ShowError(msg);
                                         break;
                                     }
-                                    if (Messenger.AskYesNoWarning(msnrgKey,
+                                    if (Messenger.AskYesNoWarning(messengerKey,
                                                                   string.Format("{0}{1}Czy chcesz kontynuować weryfikację kolejnych deklaracji?",
                                                                                      msg, Environment.NewLine)) == MessengerResult.No)
                                         break;
@@ -153,7 +153,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                                 // Verification passed but the validator named suspect elements.
                                 // Nothing is saved here, so IsValid keeps its earlier value.
                                 if (showError)
-                                    Messenger.ShowWarning(msnrgKey, validationError);
+                                    Messenger.ShowWarning(messengerKey, validationError);
                                 else
                                     res.Check(verifyRes);          // a jeżeli chcielibyśmy zostawić "ciche" odpytanie
                             }

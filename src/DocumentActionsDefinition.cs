@@ -186,14 +186,14 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
             if (SecurityManager.GetCurrentUserOperationRight(PrilaDex.DocumentsSystem.PermissionData.EDF_Permission_ElectronicInvoiceSignVerification)
                                     && (DocumentsSystemParametersService.CheckElectronicInvoicesUsage()).Success)
             {
-                List<IPurchaseDocument> doc = null;
-                CResult.Verify(DocumentsActionManager.GetSpecificDocumentsByIds(elementIds, out doc));
+                List<IPurchaseDocument> docs = null;
+                CResult.Verify(DocumentsActionManager.GetSpecificDocumentsByIds(elementIds, out docs));
 
                 // Enabled as soon as one document is outside the HM status. An empty selection, or
                 // one made only of HM documents, leaves the action disabled.
-                foreach (IPurchaseDocument doc1 in doc)
+                foreach (IPurchaseDocument doc in docs)
                 {
-                    if (doc1.InternalStateId.GuidId != DocumentsHierarchy.Dictionaries.Statuses.Elements.HM.Guid)
+                    if (doc.InternalStateId.GuidId != DocumentsHierarchy.Dictionaries.Statuses.Elements.HM.Guid)
                     {
                         return true;
                     }
@@ -208,13 +208,13 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
         {
             if (SecurityManager.GetCurrentUserOperationRight(PrilaDex.DocumentsSystem.PermissionData.RDF_Permission_DocumentAcceptation))
             {
-                List<IPurchaseDocument> doc = null;
-                CResult.Verify(DocumentsActionManager.GetSpecificDocumentsByIds(elementIds, out doc));
+                List<IPurchaseDocument> docs = null;
+                CResult.Verify(DocumentsActionManager.GetSpecificDocumentsByIds(elementIds, out docs));
                 // Enabled when at least one document is neither accepted nor rejected; an empty
                 // selection gives false.
-                foreach (IPurchaseDocument doc1 in doc)
+                foreach (IPurchaseDocument doc in docs)
                 {
-                    if (!doc1.IsAccepted && !doc1.IsRejected)
+                    if (!doc.IsAccepted && !doc.IsRejected)
                     {
                         return true;
                     }
@@ -229,13 +229,13 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
         {
             if (SecurityManager.GetCurrentUserOperationRight(PrilaDex.DocumentsSystem.PermissionData.RDF_Permission_DocumentAcceptation))
             {
-                List<IPurchaseDocument> doc = null;
-                CResult.Verify(DocumentsActionManager.GetSpecificDocumentsByIds(elementIds, out doc));
+                List<IPurchaseDocument> docs = null;
+                CResult.Verify(DocumentsActionManager.GetSpecificDocumentsByIds(elementIds, out docs));
                 // Same rule as PurchaseDocumentsAcceptEnabledForData, so accept and reject are
                 // always enabled together.
-                foreach (IPurchaseDocument doc1 in doc)
+                foreach (IPurchaseDocument doc in docs)
                 {
-                    if (!doc1.IsAccepted && !doc1.IsRejected)
+                    if (!doc.IsAccepted && !doc.IsRejected)
                     {
                         return true;
                     }
@@ -695,9 +695,9 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                     if (docs != null)
                     {
                         List<string> numbersOfPreviouslySentDocs = new List<string>();
-                        List<ISaleDocument> documentsNotSentNeedsPohCancelWarning = new List<ISaleDocument>();
-                        List<ISaleDocument> documentsSentConfirmedNeedsPohCancelWarning = new List<ISaleDocument>();
-                        List<ISaleDocument> documentToSignPohCancelNeeded = new List<ISaleDocument>();
+                        List<ISaleDocument> documentsNotSentNeedsPoohCancelWarning = new List<ISaleDocument>();
+                        List<ISaleDocument> documentsSentConfirmedNeedsPoohCancelWarning = new List<ISaleDocument>();
+                        List<ISaleDocument> documentsToSignPoohCancelNeeded = new List<ISaleDocument>();
                         List<ISaleDocument> documentsSentConnectionLost = new List<ISaleDocument>();
                         List<string> numbersOfPaperDocs = new List<string>();
                         List<ISaleDocument> documentsNotSent = new List<ISaleDocument>();
@@ -740,12 +740,12 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                                             // delivered - sending will not be cancelled
                                             if (poohDocumentDelivered)
                                             {
-                                                documentsSentConfirmedNeedsPohCancelWarning.Add(doc);
+                                                documentsSentConfirmedNeedsPoohCancelWarning.Add(doc);
                                             }
                                             // isnotpresented - should cancel first
                                             else
                                             {
-                                                documentToSignPohCancelNeeded.Add(doc);
+                                                documentsToSignPoohCancelNeeded.Add(doc);
                                             }
                                         }
                                         else
@@ -757,7 +757,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                                     else
                                     {
                                         // sent without sending info - warn before signing
-                                        documentsNotSentNeedsPohCancelWarning.Add(doc);
+                                        documentsNotSentNeedsPoohCancelWarning.Add(doc);
                                     }
                                 }
                                 else
@@ -840,7 +840,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
 
                         // Delivered documents keep their sending; after consent they are signed
                         // anyway.
-                        if (documentsSentConfirmedNeedsPohCancelWarning.Count > 0)
+                        if (documentsSentConfirmedNeedsPoohCancelWarning.Count > 0)
                         {
                             if (Messenger.AskYesNoWarning("Wysyłka z Między firmami nie zostanie anulowana, ponieważ dokumenty zostały już odebrane." +
                                                 "\r\n\r\nCzy kontynuować operację podpisywania?") == MessengerResult.No)
@@ -848,7 +848,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                                 return result;
                             }
 
-                            foreach (ISaleDocument doc in documentsSentConfirmedNeedsPohCancelWarning)
+                            foreach (ISaleDocument doc in documentsSentConfirmedNeedsPoohCancelWarning)
                             {
                                 documentsNotSent.Add(doc);
                             }
@@ -857,7 +857,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                         // Documents not yet received are the only group whose sending is
                         // cancelled. Cancellation waits until every later prompt is answered, so
                         // answering No to one of them leaves these sendings in place.
-                        if (documentToSignPohCancelNeeded.Count > 0)
+                        if (documentsToSignPoohCancelNeeded.Count > 0)
                         {
                             if (Messenger.AskYesNoWarning("Wysyłka z Między firmami zostanie anulowana ponieważ dokumenty nie zostały jeszcze odebrane. " +
                                                 "\r\n\r\nCzy kontynuować operację podpisywania?") == MessengerResult.No)
@@ -865,7 +865,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                                 return result;
                             }
 
-                            foreach (ISaleDocument doc in documentToSignPohCancelNeeded)
+                            foreach (ISaleDocument doc in documentsToSignPoohCancelNeeded)
                             {
                                 documentsNotSent.Add(doc);
                             }
@@ -889,14 +889,14 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
 
                         // Sent documents with no sending info; after consent they are signed
                         // without any cancellation.
-                        if (documentsNotSentNeedsPohCancelWarning.Count > 0)
+                        if (documentsNotSentNeedsPoohCancelWarning.Count > 0)
                         {
                             if (Messenger.AskYesNoWarning("Dokument został już wysłany. " +
                                                 "\r\n\r\nCzy kontynuować operację podpisywania?") == MessengerResult.No)
                             {
                                 return result;
                             }
-                            foreach (ISaleDocument doc in documentsNotSentNeedsPohCancelWarning)
+                            foreach (ISaleDocument doc in documentsNotSentNeedsPoohCancelWarning)
                             {
                                 documentsNotSent.Add(doc);
                             }
@@ -905,7 +905,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                         // Cancels one document at a time. The first failure returns at once,
                         // leaving earlier cancellations in place, later ones untried and no
                         // document signed.
-                        foreach (ISaleDocument doc in documentToSignPohCancelNeeded)
+                        foreach (ISaleDocument doc in documentsToSignPoohCancelNeeded)
                         {
                             if (result.Check(FortePoohService.PerformPoohCancelSent(doc.Id.GuidId, "Modyfikacja dokumentu", false)).Error)
                             {

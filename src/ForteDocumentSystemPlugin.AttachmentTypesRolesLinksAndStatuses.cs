@@ -16,7 +16,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
         /// </summary>
         private System.Collections.Generic.IEnumerable<PrilaDex.DocumentsSystem.Services.Plugins.InstallableAttachmentContentType> GetAttachmentContentTypes()
         {
-            List<InstallableAttachmentContentType> documentRelations = new List<InstallableAttachmentContentType>()
+            List<InstallableAttachmentContentType> contentTypes = new List<InstallableAttachmentContentType>()
             {
                 new InstallableAttachmentContentType(Signature.Guid, Signature.Symbol, Signature.Name, Signature.Description),
                 new InstallableAttachmentContentType(SendingInvoicesAgreement.Guid, SendingInvoicesAgreement.Symbol, SendingInvoicesAgreement.Name, SendingInvoicesAgreement.Description),
@@ -34,11 +34,11 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
             // the base kinds first and returns eight entries in all.
             // GetNewAttachmentsTypeInForte2013 is public and callable on its own, so a kind must
             // live in only one of the two lists; listing it in both would return it twice here.
-            documentRelations.AddRange(GetNewAttachmentsTypeInForte2013());
+            contentTypes.AddRange(GetNewAttachmentsTypeInForte2013());
 
             // The concrete List is returned as IEnumerable; a caller that casts it back can still
             // modify it, but a new list is made on each call, so the changes never carry over.
-            return documentRelations;
+            return contentTypes;
         }
 
         /// <summary>

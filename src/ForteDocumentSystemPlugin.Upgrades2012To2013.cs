@@ -65,12 +65,12 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                 {
                     return result;
                 }
-                var poohUuidDimension2012A = ResourcesInstaller.CreateDimension(
+                var recentPoohEventDateDimension = ResourcesInstaller.CreateDimension(
                     RecentPoohEventDate.Guid,
                     RecentPoohEventDate.Symbol,
                     RecentPoohEventDate.Name,
                     typeof(DateTime));
-                if (result.Check(FDimensions.Save((IDimension)poohUuidDimension2012A)).Error)
+                if (result.Check(FDimensions.Save((IDimension)recentPoohEventDateDimension)).Error)
                 {
                     return result;
                 }
@@ -87,7 +87,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                 // separately, to the purchase and foreign-order definitions.
                 List<IClasificationDimension> dimensions = new List<IClasificationDimension>();
                 dimensions.Add(poohUuidDimension);
-                dimensions.Add(poohUuidDimension2012A);
+                dimensions.Add(recentPoohEventDateDimension);
                 bool exists = false;
                 // The definition is created only when it is absent. An existing Main definition is
                 // left as it is and does not get these dimensions added.
@@ -140,45 +140,45 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                 }
                 // A null definition means that document type's classification is not installed. It
                 // is then skipped without an error.
-                IClasificationDef definition = null;
+                IClasificationDef purchaseDefinition = null;
                 if (result.Check(FClasifications.GetClasificationDef(new CIdentifier(PurchaseDocuments.Definition.Guid),
-                        out definition)).Error)
+                        out purchaseDefinition)).Error)
                 {
                     return result;
                 }
-                if (definition != null)
+                if (purchaseDefinition != null)
                 {
                     // IsRejected is added only if no id in DimensionsIds already matches it, so
                     // reruns do not duplicate it. Null ids are ignored.
                     if (!(
-                            from IIdentifier i in definition.DimensionsIds
+                            from IIdentifier i in purchaseDefinition.DimensionsIds
                                 where i != null && i.GuidId.Equals(IsRejected.Guid)
                                 select i).Any())
                     {
-                        definition.ClasificationDimensions.Add(isRejectedDimension);
-                        if (result.Check(FClasifications.SaveClasificationDef(definition)).Error)
+                        purchaseDefinition.ClasificationDimensions.Add(isRejectedDimension);
+                        if (result.Check(FClasifications.SaveClasificationDef(purchaseDefinition)).Error)
                         {
                             return result;
                         }
                     }
                 }
-                IClasificationDef definition2 = null;
+                IClasificationDef foreignOrderDefinition = null;
                 if (result.Check(
                         FClasifications.GetClasificationDef(
                             new CIdentifier(ForeignOrders.Definition.Guid),
-                            out definition2)).Error)
+                            out foreignOrderDefinition)).Error)
                 {
                     return result;
                 }
-                if (definition2 != null)
+                if (foreignOrderDefinition != null)
                 {
                     if (!(
-                            from IIdentifier i in definition2.DimensionsIds
+                            from IIdentifier i in foreignOrderDefinition.DimensionsIds
                                 where i != null && i.GuidId.Equals(IsRejected.Guid)
                                 select i).Any())
                     {
-                        definition2.ClasificationDimensions.Add(isRejectedDimension);
-                        if (result.Check(FClasifications.SaveClasificationDef(definition2)).Error)
+                        foreignOrderDefinition.ClasificationDimensions.Add(isRejectedDimension);
+                        if (result.Check(FClasifications.SaveClasificationDef(foreignOrderDefinition)).Error)
                         {
                             return result;
                         }
@@ -400,19 +400,19 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                     return result;
                 }
 
-                IClasificationDef purchaseOrder = null;
+                IClasificationDef purchase = null;
 
                 if (result.Check(
                         FClasifications.GetClasificationDef(
                             new CIdentifier(PurchaseDocuments.Definition.Guid),
-                            out purchaseOrder)).Error)
+                            out purchase)).Error)
                 {
                     return result;
                 }
 
-                purchaseOrder.ClasificationDimensions.Add(newDimensions[IsInHMF.Guid]);
-                purchaseOrder.ClasificationDimensions.Add(newDimensions[IsRecipientIssued.Guid]);
-                if (result.Check(FClasifications.SaveClasificationDef(purchaseOrder)).Error)
+                purchase.ClasificationDimensions.Add(newDimensions[IsInHMF.Guid]);
+                purchase.ClasificationDimensions.Add(newDimensions[IsRecipientIssued.Guid]);
+                if (result.Check(FClasifications.SaveClasificationDef(purchase)).Error)
                 {
                     return result;
                 }

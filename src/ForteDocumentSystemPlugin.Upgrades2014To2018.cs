@@ -116,13 +116,13 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                 // IsConfirmed and IsRejected are read from storage, not created here, so they must
                 // already exist. They are added to the map because the AddMissedDimension calls
                 // below index it by GUID.
-                Lorvomex.Common.StructTree.Struct.IDimension dim1 = null;
-                if (result.Check(Lorvomex.Common.StructTree.Struct.FDimensions.GetDimension(new CIdentifier(DocumentsHierarchy.Dimensions.IsConfirmed.Guid), out dim1)).Error) return result;
-                clasificationDimensions.Add(DocumentsHierarchy.Dimensions.IsConfirmed.Guid, new Lorvomex.Common.StructTree.Struct.CClasificationDimension(dim1));
+                Lorvomex.Common.StructTree.Struct.IDimension isConfirmed = null;
+                if (result.Check(Lorvomex.Common.StructTree.Struct.FDimensions.GetDimension(new CIdentifier(DocumentsHierarchy.Dimensions.IsConfirmed.Guid), out isConfirmed)).Error) return result;
+                clasificationDimensions.Add(DocumentsHierarchy.Dimensions.IsConfirmed.Guid, new Lorvomex.Common.StructTree.Struct.CClasificationDimension(isConfirmed));
 
-                Lorvomex.Common.StructTree.Struct.IDimension dim2 = null;
-                if (result.Check(Lorvomex.Common.StructTree.Struct.FDimensions.GetDimension(new CIdentifier(DocumentsHierarchy.Dimensions.IsRejected.Guid), out dim2)).Error) return result;
-                clasificationDimensions.Add(DocumentsHierarchy.Dimensions.IsRejected.Guid, new Lorvomex.Common.StructTree.Struct.CClasificationDimension(dim2));
+                Lorvomex.Common.StructTree.Struct.IDimension isRejected = null;
+                if (result.Check(Lorvomex.Common.StructTree.Struct.FDimensions.GetDimension(new CIdentifier(DocumentsHierarchy.Dimensions.IsRejected.Guid), out isRejected)).Error) return result;
+                clasificationDimensions.Add(DocumentsHierarchy.Dimensions.IsRejected.Guid, new Lorvomex.Common.StructTree.Struct.CClasificationDimension(isRejected));
 
                 //Aktualizacja typu dokumentów "Dokument sprzedażowy"
                 if (result.Check(AddMissedDimension(DocumentsHierarchy.Classifications.SaleDocuments.Definition.Guid, clasificationDimensions[DocumentsHierarchy.Dimensions.IsDelivered.Guid])).Error) return result;

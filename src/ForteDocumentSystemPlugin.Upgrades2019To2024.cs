@@ -28,9 +28,9 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
             {
                 // The dimension is saved before the main classification definition is touched. A
                 // failed save returns before the definition changes.
-                var dmCreatedBy = PrilaDex.Documents.Services.ResourcesInstaller.CreateDimension(DocumentsHierarchy.Dimensions.Anonymized.Guid, DocumentsHierarchy.Dimensions.Anonymized.Symbol, DocumentsHierarchy.Dimensions.Anonymized.Name, typeof(bool), false);
+                var dmAnonymized = PrilaDex.Documents.Services.ResourcesInstaller.CreateDimension(DocumentsHierarchy.Dimensions.Anonymized.Guid, DocumentsHierarchy.Dimensions.Anonymized.Symbol, DocumentsHierarchy.Dimensions.Anonymized.Name, typeof(bool), false);
 
-                if (Result.Check(FDimensions.Save(dmCreatedBy)).Error)
+                if (Result.Check(FDimensions.Save(dmAnonymized)).Error)
                 {
                     return Result;
                 }
@@ -43,7 +43,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                 // and assigns the whole list back. Existing dimensions keep their order, and the
                 // new one ends up last.
                 var itDims = new System.Collections.Generic.List<IClasificationDimension>(itClasification.ClasificationDimensions);
-                itDims.Add(dmCreatedBy);
+                itDims.Add(dmAnonymized);
 
                 itClasification.ClasificationDimensions = itDims;
 
@@ -171,45 +171,45 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                     }
                 }
 
-                IDimension blIsGeneratingMetadata = null;
+                IDimension dmIsGeneratingMetadata = null;
                 // Each of the four dimensions is read by Guid and then attached to the JPK report
                 // classification. A failed read stops the step before any later dimension is
                 // attached.
-                if (Result.Check(FDimensions.GetDimension(new CIdentifier(DocumentsHierarchy.Dimensions.IsGeneratingMetadata.Guid), out blIsGeneratingMetadata)).Error)
+                if (Result.Check(FDimensions.GetDimension(new CIdentifier(DocumentsHierarchy.Dimensions.IsGeneratingMetadata.Guid), out dmIsGeneratingMetadata)).Error)
                 {
                     return Result;
                 }
-                if (Result.Check(base.AddMissedDimension(DocumentsHierarchy.Classifications.JpkReports.Definition.Guid, new CClasificationDimension(blIsGeneratingMetadata))).Error)
-                {
-                    return Result;
-                }
-
-                IDimension blAuthorization = null;
-                if (Result.Check(FDimensions.GetDimension(new CIdentifier(DocumentsHierarchy.Dimensions.Authorization.Guid), out blAuthorization)).Error)
-                {
-                    return Result;
-                }
-                if (Result.Check(base.AddMissedDimension(DocumentsHierarchy.Classifications.JpkReports.Definition.Guid, new CClasificationDimension(blAuthorization))).Error)
+                if (Result.Check(base.AddMissedDimension(DocumentsHierarchy.Classifications.JpkReports.Definition.Guid, new CClasificationDimension(dmIsGeneratingMetadata))).Error)
                 {
                     return Result;
                 }
 
-                IDimension blMetadataHyperLink = null;
-                if (Result.Check(FDimensions.GetDimension(new CIdentifier(DocumentsHierarchy.Dimensions.MetadataHyperLink.Guid), out blMetadataHyperLink)).Error)
+                IDimension dmAuthorization = null;
+                if (Result.Check(FDimensions.GetDimension(new CIdentifier(DocumentsHierarchy.Dimensions.Authorization.Guid), out dmAuthorization)).Error)
                 {
                     return Result;
                 }
-                if (Result.Check(base.AddMissedDimension(DocumentsHierarchy.Classifications.JpkReports.Definition.Guid, new CClasificationDimension(blMetadataHyperLink))).Error)
+                if (Result.Check(base.AddMissedDimension(DocumentsHierarchy.Classifications.JpkReports.Definition.Guid, new CClasificationDimension(dmAuthorization))).Error)
                 {
                     return Result;
                 }
 
-                IDimension blSignedMetadataHyperLink = null;
-                if (Result.Check(FDimensions.GetDimension(new CIdentifier(DocumentsHierarchy.Dimensions.SignedMetadataHyperLink.Guid), out blSignedMetadataHyperLink)).Error)
+                IDimension dmMetadataHyperLink = null;
+                if (Result.Check(FDimensions.GetDimension(new CIdentifier(DocumentsHierarchy.Dimensions.MetadataHyperLink.Guid), out dmMetadataHyperLink)).Error)
                 {
                     return Result;
                 }
-                if (Result.Check(base.AddMissedDimension(DocumentsHierarchy.Classifications.JpkReports.Definition.Guid, new CClasificationDimension(blSignedMetadataHyperLink))).Error)
+                if (Result.Check(base.AddMissedDimension(DocumentsHierarchy.Classifications.JpkReports.Definition.Guid, new CClasificationDimension(dmMetadataHyperLink))).Error)
+                {
+                    return Result;
+                }
+
+                IDimension dmSignedMetadataHyperLink = null;
+                if (Result.Check(FDimensions.GetDimension(new CIdentifier(DocumentsHierarchy.Dimensions.SignedMetadataHyperLink.Guid), out dmSignedMetadataHyperLink)).Error)
+                {
+                    return Result;
+                }
+                if (Result.Check(base.AddMissedDimension(DocumentsHierarchy.Classifications.JpkReports.Definition.Guid, new CClasificationDimension(dmSignedMetadataHyperLink))).Error)
                 {
                     return Result;
                 }

@@ -232,10 +232,10 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
 
 				#region 50
 
-				// The signature element gets SecurityMethod, so it can be disabled for users with
-				// no person and no foreign-signature right. Signatures and stamps are both tied to
-				// the EDocumentsSend functionality.
-				navigations.Add(new ListedDetailedNavigationElement(new OwnSignatureElementType(this.SecurityMethod), () => new SignDetailsPanel(), ApplicationFuncionality.EDocumentsSend, true, false));
+				// The signature element gets GetSignatureEnableState, so it can be disabled for users
+				// with no person and no foreign-signature right. Signatures and stamps are both tied
+				// to the EDocumentsSend functionality.
+				navigations.Add(new ListedDetailedNavigationElement(new OwnSignatureElementType(this.GetSignatureEnableState), () => new SignDetailsPanel(), ApplicationFuncionality.EDocumentsSend, true, false));
 				navigations.Add(new ListedDetailedNavigationElement(new OwnStampElementType(), () => new StampDetailsPanel(), ApplicationFuncionality.EDocumentsSend, true, false));
 
 				//Ustawienia poczty e-mail do wysyłki załączników
@@ -295,7 +295,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
 		/// Disabled only when both conditions hold: there is no current person and the user lacks
 		/// the right to access other users' e-signatures. A user with either one keeps it enabled.
 		/// </summary>
-		private EnableState SecurityMethod()
+		private EnableState GetSignatureEnableState()
 		{
 			EnableState result = new EnableState();
 			if (CommonDataService.CurrentPerson == null && !SecurityManager.GetCurrentUserOperationRight(PermissionData.EDF_Permission_ForeignSignAccess))

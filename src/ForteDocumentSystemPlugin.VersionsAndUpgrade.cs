@@ -13,7 +13,6 @@ using PrilaDex.Versions.Forte;
 using Lorvomex.Common.Defs;
 using Lorvomex.Common.StructTree.Struct;
 using CID = Lorvomex.Common.Defs.CIdentifier;
-using FDocumentsRepositary = PrilaDex.Documents.Services.FDocuments;
 using PrilaDex.Documents.PredefinedResources.Dictionaries.DocumentsTypes;
 using PrilaDex.Documents;
 using PrilaDex.Documents.Services;
@@ -197,18 +196,18 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
       // Two left outer joins of the document types with the declaration and JPK ids. A type that
       // matches neither list gets default(Guid) from DefaultIfEmpty, so IsEdx and IsJpk are true
       // only when its UniqueId is in that list.
-      var byreferencesToNotAuthorize = DocumentTypes.GroupJoin(
+      var typesToAuthorize = DocumentTypes.GroupJoin(
         declarations, docType => docType.UniqueId, edxType => edxType, (docType, edx) => new { docType, edx })
-          .SelectMany(a => a.edx.DefaultIfEmpty(), (a, edxOrEmpty) => new { a, edxOrEmpty })
-          .GroupJoin(jpkTypes, a => a.a.docType.UniqueId,
-              jpkType => jpkType, (a, jpk) => new { a, jpk })
-          .SelectMany(a => a.jpk.DefaultIfEmpty(), (a, jpkOrEmpty) => new
+          .SelectMany(withEdx => withEdx.edx.DefaultIfEmpty(), (withEdx, edxOrEmpty) => new { withEdx, edxOrEmpty })
+          .GroupJoin(jpkTypes, edxPair => edxPair.withEdx.docType.UniqueId,
+              jpkType => jpkType, (edxPair, jpk) => new { edxPair, jpk })
+          .SelectMany(withJpk => withJpk.jpk.DefaultIfEmpty(), (withJpk, jpkOrEmpty) => new
           {
-            docType = a.a.a.docType,
-            IsEdx = !Guid.Empty.Equals(a.a.edxOrEmpty),
+            docType = withJpk.edxPair.withEdx.docType,
+            IsEdx = !Guid.Empty.Equals(withJpk.edxPair.edxOrEmpty),
             IsJpk = !Guid.Empty.Equals(jpkOrEmpty)
           });
-      foreach (var auth in byreferencesToNotAuthorize)
+      foreach (var auth in typesToAuthorize)
       {
         // A JPK type gets one call with the JPK permission, a tax declaration type one with the
         // e-declaration permission, and any other type one without a permission.
@@ -496,10 +495,10 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
       if (result.Check(FDocumentsTypes.GetDocumentsType(new CID(Elements.Root.Guid), out type)).Error)
         return result;
 
-      DocumentsType dtt = type as DocumentsType;
-      if (dtt != null)
+      DocumentsType rootType = type as DocumentsType;
+      if (rootType != null)
       {
-        List<IClasification> clasifications = new List<IClasification>(dtt.Classifications);
+        List<IClasification> clasifications = new List<IClasification>(rootType.Classifications);
         if (clasifications.FindAll(toCheck => toCheck.Id.GuidId == PrilaDex.DocumentsSystem.DocumentsHierarchy.Classifications.Main.Guid).Count == 0)
         {
           IClasification mainClasification = null;
@@ -507,7 +506,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
             new CID(PrilaDex.DocumentsSystem.DocumentsHierarchy.Classifications.Main.Guid), out mainClasification)).Error)
             return result;
 
-          dtt.AddClassification(mainClasification);
+          rootType.AddClassification(mainClasification);
 
           // The type is saved before any document is classified. A failure after this point leaves
           // the classification on the type, and the check above then skips this block on later
@@ -516,7 +515,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
             return result;
 
           List<System.Guid> allDocuments = null;
-          if (result.Check(FDocumentsRepositary.GetAllDocumentsIds(out allDocuments)).Error)
+          if (result.Check(FDocuments.GetAllDocumentsIds(out allDocuments)).Error)
             return result;
 
           List<IIdentifier> allMarked = null;

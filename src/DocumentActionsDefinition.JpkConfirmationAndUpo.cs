@@ -282,7 +282,6 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
         private static IEnumerable<JpkReport> GetJpkDocumentsById(IEnumerable<IIdentifier> elementIds, IEnumerable<ICondition> conditions = null)
         {
             CResult result = new CResult("GetJpkDocumentsById");
-            IList<IDocument> docs = new List<IDocument>();
             try
             {
                 IDocumentsType docType;
@@ -299,7 +298,6 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
         private static IEnumerable<JpkVat7Report> GetJpkVat7DocumentsById(IEnumerable<IIdentifier> elementIds, IEnumerable<ICondition> conditions = null)
         {
             CResult result = new CResult("GetJpkDocumentsById");
-            IList<IDocument> docs = new List<IDocument>();
             try
             {
                 IDocumentsType docType;
@@ -349,7 +347,6 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
             IList<IDocument> docs = new List<IDocument>();
             try
             {
-                DocumentsDataTable temp = new DocumentsDataTable();
                 if (conds == null)
                 {
                     conds = new List<ICondition>();

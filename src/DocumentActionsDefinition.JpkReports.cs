@@ -523,15 +523,13 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
 				Address = address
 			};
 
-			JPK_V7Parameters parameters = new JPK_V7Parameters()
+			return new JPK_V7Parameters()
 			{
 				FileName = Path.GetFileName(jpk_v7.HyperLink),
 				RepositoryPath = Path.GetDirectoryName(jpk_v7.HyperLink),
 				ModuleName = jpk_v7.Module,
 				CompanyData = cmpData
 			};
-
-			return parameters;
 		}
 
 		private static string FindJPK_SF_exe()

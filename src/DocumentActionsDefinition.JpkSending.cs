@@ -544,7 +544,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                     daneAutoryzujace = new DaneAutoryzujace()
                     {
                         Item = authorizationData.IdentifierType == IdentifierType.Nip
-                                            ? (object)authorizationData.Nip
+                                            ? authorizationData.Nip
                                             : authorizationData.Pesel,
                         ItemElementName = authorizationData.IdentifierType == IdentifierType.Nip
                                             ? ItemChoiceType.NIP

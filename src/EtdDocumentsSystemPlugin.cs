@@ -31,9 +31,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin {
 
     protected override IResult PerformResourcesUpgrade(PluginVersion fromVersion, PluginVersion toVersion)
       {
-      var res = new CResult("EtdDocumentsSystemPlugin.PerformResourcesUpgrade");
-
-      return res;
+      return new CResult("EtdDocumentsSystemPlugin.PerformResourcesUpgrade");
       }
 
     /// <summary>

@@ -598,10 +598,8 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
         }
 
         /// <summary>
-        /// Newest entry in the chain. None of these getters caches its result, so each read
-        /// recurses through all fourteen predecessors and creates fifteen PluginVersion objects. A
-        /// later version should take this property as its predecessor so the chain continues
-        /// unbroken.
+        /// None of these getters caches its result, so each read recurses through all fourteen
+        /// predecessors and creates fifteen PluginVersion objects.
         /// </summary>
         PluginVersion _SymfERP_2018_1a
         {

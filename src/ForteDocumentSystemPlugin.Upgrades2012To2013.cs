@@ -53,15 +53,15 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                     Actions.Elements.Reject.Name,
                     Actions.Elements.Reject.Description,
                     PredefinedResources.Dictionaries.Actions.Guid);
-                // CreateDimension's return value serves two roles. It is cast to IDimension to be
-                // stored, and it is also put into classification definitions below. So it has to
-                // be saved before any definition that lists it is saved.
+                // CreateDimension's return value is both stored as a dimension and put into the
+                // classification definitions below. So it has to be saved before any definition
+                // that lists it is saved.
                 var poohUuidDimension = ResourcesInstaller.CreateDimension(
                     PoohDocumentUUID.Guid,
                     PoohDocumentUUID.Symbol,
                     PoohDocumentUUID.Name,
                     typeof(Guid));
-                if (result.Check(FDimensions.Save((IDimension)poohUuidDimension)).Error)
+                if (result.Check(FDimensions.Save(poohUuidDimension)).Error)
                 {
                     return result;
                 }
@@ -70,7 +70,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                     RecentPoohEventDate.Symbol,
                     RecentPoohEventDate.Name,
                     typeof(DateTime));
-                if (result.Check(FDimensions.Save((IDimension)recentPoohEventDateDimension)).Error)
+                if (result.Check(FDimensions.Save(recentPoohEventDateDimension)).Error)
                 {
                     return result;
                 }
@@ -79,7 +79,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                     IsRejected.Symbol,
                     IsRejected.Name,
                     typeof(bool));
-                if (result.Check(FDimensions.Save((IDimension)isRejectedDimension)).Error)
+                if (result.Check(FDimensions.Save(isRejectedDimension)).Error)
                 {
                     return result;
                 }
@@ -337,7 +337,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
                         newDimension.ClrType);
                     // Every new dimension is saved before any definition refers to it. One failed
                     // save stops the upgrade before any definition is touched.
-                    if (result.Check(FDimensions.Save((IDimension)newClasificationDimension)).Error)
+                    if (result.Check(FDimensions.Save(newClasificationDimension)).Error)
                     {
                         return result;
                     }

@@ -356,10 +356,7 @@ namespace PrilaDex.Forte.DocumentsSystem.Plugin
         /// </summary>
         private IResult ResourcesUpgradeTo20212()
         {
-            var Result = new CResult("ResourcesUpgradeTo20212");
-
-
-            return Result;
+            return new CResult("ResourcesUpgradeTo20212");
         }
 
         /// <summary>
